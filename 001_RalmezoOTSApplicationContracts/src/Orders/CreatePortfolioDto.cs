@@ -1,0 +1,20 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Ralmezo.OTS.Application.Contracts.Orders;
+
+public class CreatePortfolioDto
+{
+    [Required]
+    [StringLength(100)]
+    public string Name { get; set; } = string.Empty;
+
+    [StringLength(500)]
+    public string Description { get; set; } = string.Empty;
+
+    /// <summary>
+    /// Three characters fits an ISO currency code; empty input still fails Required.
+    /// </summary>
+    [Required]
+    [StringLength(3)]
+    public string BaseCurrency { get; set; } = "USD"; // ایزو استاندارد ارز
+}

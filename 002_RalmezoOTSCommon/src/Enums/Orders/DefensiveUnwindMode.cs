@@ -1,0 +1,8 @@
+namespace Ralmezo.OTS.Common.Enums.Orders;
+
+public enum DefensiveUnwindMode
+{
+    CancelThenMarket,
+    MarketOnly,
+    AggressiveLimitWithinCap 
+}

@@ -1,0 +1,7 @@
+namespace Ralmezo.OTS.Common.Enums.Orders;
+
+public enum OrderCommandType
+{
+    Cancel = 0,
+    Modify = 1
+}

@@ -1,0 +1,11 @@
+namespace Ralmezo.OTS.Common.Enums.Orders;
+
+public enum TimeInForce
+{
+    Empty,
+    Day,
+    GoodTillCancelled,
+    ImmediateOrCancel,
+    FillOrKill,
+    GoodTillDate
+}

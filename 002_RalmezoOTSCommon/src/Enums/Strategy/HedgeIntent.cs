@@ -1,0 +1,8 @@
+namespace Ralmezo.OTS.Common.Enums.Strategy;
+
+public enum HedgeIntent
+{
+    Empty,
+    Buy,
+    Sell
+}

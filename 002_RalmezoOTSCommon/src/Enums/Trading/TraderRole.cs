@@ -1,0 +1,10 @@
+namespace Ralmezo.OTS.Common.Enums.Trading;
+
+public enum TraderRole
+{
+    Empty,
+    Viewer,
+    Trader,
+    Supervisor,
+    Internal
+}

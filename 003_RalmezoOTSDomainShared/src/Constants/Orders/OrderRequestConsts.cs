@@ -1,0 +1,6 @@
+namespace Ralmezo.OTS.Domain.Shared.Constants.Orders;
+
+public static class OrderRequestConsts
+{
+    public const int ValidationErrorMaxLength = 1000;
+}

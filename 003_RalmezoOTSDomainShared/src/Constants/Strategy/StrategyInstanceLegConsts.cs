@@ -1,0 +1,8 @@
+namespace Ralmezo.OTS.Domain.Shared.Constants.Strategy;
+
+public static class StrategyInstanceLegConsts
+{
+    public const int NameMaxLength = 100;
+    public const int StrategyGroupMaxLength = 50;
+    public const int ExecutionConditionMaxLength = 500;
+}

@@ -1,0 +1,6 @@
+namespace Ralmezo.OTS.Excel.Client.Forms
+{
+	public sealed partial class StrategyWorkspaceForm
+	{
+	}
+}

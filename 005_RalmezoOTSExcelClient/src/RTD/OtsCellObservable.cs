@@ -1,0 +1,67 @@
+using ExcelDna.Integration;
+using System;
+
+namespace Ralmezo.OTS.Excel.Client.RTD;
+
+/// <summary>
+/// Single-value view that recomputes on each bound event and forwards the value only when it
+/// differs from the last one sent.
+/// </summary>
+public sealed class OtsCellObservable : IExcelObservable, IDisposable
+{
+    private IExcelObserver? _observer;
+    private readonly Func<object> _valueProvider;
+    private readonly Action<Action> _bind;
+    private readonly Action<Action> _unbind;
+    private object? _lastValue;
+
+    public OtsCellObservable(
+        Func<object> valueProvider,
+        Action<Action> bind,
+        Action<Action> unbind)
+    {
+        _valueProvider = valueProvider;
+        _bind = bind;
+        _unbind = unbind;
+    }
+
+    public IDisposable Subscribe(IExcelObserver observer)
+    {
+        _observer = observer;
+        PushIfChanged();
+        _bind(PushIfChanged);
+        return this;
+    }
+
+    private void PushIfChanged()
+    {
+        if (_observer == null)
+        {
+            return;
+        }
+
+        try
+        {
+            var val = _valueProvider();
+            // Null results are never sent, so the cell keeps its previous value; comparison uses
+            // Equals, so boxed numbers with the same value are suppressed.
+            if (val != null && !val.Equals(_lastValue))
+            {
+                _lastValue = val;
+                _observer.OnNext(val);
+            }
+        }
+        catch (Exception ex)
+        {
+            // Errors are sent without updating the last value, so the next good value is always
+            // pushed even if it equals the earlier one.
+            _observer.OnNext($"#ERROR: {ex.Message}");
+        }
+    }
+
+    public void Dispose()
+    {
+        _unbind(PushIfChanged);
+        _observer = null;
+    }
+}

@@ -1,0 +1,5 @@
+namespace Ralmezo.OTS.Excel.Client.Services;
+
+public static partial class BoardDataManager
+{
+}
