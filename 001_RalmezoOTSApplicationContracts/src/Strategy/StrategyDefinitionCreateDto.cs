@@ -32,7 +32,7 @@ public class StrategyDefinitionCreateDto
     /// <summary>
     /// Time in force, timing and open-order defaults that instances take unless changed.
     /// </summary>
-    [Required] public TimeInForce DefaultTimeInForce { get; set; } = TimeInForce.GoodTillCancel;
+    [Required] public TimeInForce DefaultTimeInForce { get; set; } = TimeInForce.GoodTillCancelled;
     [Required] public TimeSpan DefaultTickInterval { get; set; } = DefaultConsts.DefaultTickInterval;
     [Required] public TimeSpan DefaultCoalescingWindow { get; set; } = DefaultConsts.DefaultTCoalescingWindow;
     /// <summary>

@@ -1,4 +1,3 @@
-using Ralmezo.OTS.Application.Contracts.RMS.Models;
 
 namespace Ralmezo.OTS.Application.Contracts.RealtimeApi.DTO;
 

@@ -1,5 +1,3 @@
-using Ralmezo.OTS.Domain.Enums;
-using Ralmezo.OTS.Domain.ValueObjects;
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;

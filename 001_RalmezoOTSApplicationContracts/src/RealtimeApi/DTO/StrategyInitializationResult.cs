@@ -1,5 +1,4 @@
 using Ralmezo.OTS.Application.Contracts.MarketData;
-using Ralmezo.OTS.Domain.Enums;
 using System;
 using System.Collections.Generic;
 using System.Text.Json;

@@ -6,5 +6,6 @@ public enum SmartOrderRoutingPolicy
     Balanced,
     QuantityFirst,
     LatencyFirst,
-    ReturnFirst
+    ReturnFirst,
+    Passive
 };

@@ -14,5 +14,6 @@ public enum StrategyParameterCategory
     Filters,
     Advanced,
     Alerts,
-    Optimization
+    Optimization,
+    Execution
 }

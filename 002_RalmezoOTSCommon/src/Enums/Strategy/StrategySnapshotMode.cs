@@ -18,5 +18,6 @@ public enum StrategySnapshotMode
     /// <summary>
     /// All snapshots are saved in sequence, preserving state history.
     /// </summary>
-    History
+    History,
+    Deterministic
 }

@@ -13,5 +13,6 @@ public enum StrategyType
     Statistical,
     Hedge,
     Infrastructure,
-    Custom
+    Custom,
+    Unknown
 }

@@ -6,5 +6,6 @@ public enum TraderRole
     Viewer,
     Trader,
     Supervisor,
-    Internal
+    Internal,
+    Default
 }

@@ -9,7 +9,7 @@ public static class OrderConsts
     /// <summary>
     /// Orders default to day validity when no time in force is given.
     /// </summary>
-    public const TimeInForce DefaultTimeInForce = TimeInForce.DAY;
+    public const TimeInForce DefaultTimeInForce = TimeInForce.Day;
     public const int CancellationReasonMaxLength = 500;
     public const int RejectionReasonMaxLength = 500;
     public const int FailureReasonMaxLength = 500;

@@ -27,12 +27,12 @@ public class VenueConfigurationUpdatedEvent
             throw new ArgumentException("VenueConnectivityConfig ID cannot be empty.", nameof(venueConnectivityConfigId));
         }
 
-        if (serviceType == ServiceConfigurationType.None)
+        if (serviceType == ServiceConfigurationType.Empty)
         {
             throw new ArgumentException("ServiceConfigurationType ID cannot be empty.", nameof(serviceType));
         }
 
-        if (protocol == ConnectivityProtocol.None)
+        if (protocol == ConnectivityProtocol.Empty)
         {
             throw new ArgumentException("Protocol ID cannot be empty.", nameof(protocol));
         }

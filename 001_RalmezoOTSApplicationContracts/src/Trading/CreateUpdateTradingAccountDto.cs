@@ -1,0 +1,5 @@
+namespace Ralmezo.OTS.Application.Contracts.Trading;
+
+public class CreateUpdateTradingAccountDto
+{
+}
