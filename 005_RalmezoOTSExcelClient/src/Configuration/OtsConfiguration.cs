@@ -101,8 +101,8 @@ public static class OtsConfiguration
 	public static HashSet<StrategyType> AvailableStrategyTypes { get; private set; } =
 		new HashSet<StrategyType>
 		{
-		StrategyType.None_,
-		StrategyType.PureHedging
+		StrategyType.Unknown,
+		StrategyType.Hedge
 		};
 
 	/// <summary>

@@ -6,6 +6,7 @@ using Ralmezo.OTS.Excel.Client.UI;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using Timer = System.Threading.Timer;
 
 namespace Ralmezo.OTS.Excel.Client.Core;
 
@@ -198,30 +199,31 @@ public class OtsBootstrapper()
 				// InvalidOperationException.
 				var newHostUri = new Uri(env.HostUrl);
 
-				// Loop directly over each service singleton instance to swap their runtime endpoints
+				// Each service gets a new client on the new host: a client that has already sent a
+				// request refuses a BaseAddress change.
 				if(httpClientProp.GetValue(cacheSvc) is System.Net.Http.HttpClient cacheHostClient)
 				{
-					cacheHostClient.BaseAddress = newHostUri;
+					httpClientProp.SetValue(cacheSvc, new System.Net.Http.HttpClient { BaseAddress = newHostUri });
 				}
 
 				if(httpClientProp.GetValue(authSvc) is System.Net.Http.HttpClient authHostClient)
 				{
-					authHostClient.BaseAddress = newHostUri;
+					httpClientProp.SetValue(authSvc, new System.Net.Http.HttpClient { BaseAddress = newHostUri });
 				}
 
 				if(httpClientProp.GetValue(ordSvc) is System.Net.Http.HttpClient ordHostClient)
 				{
-					ordHostClient.BaseAddress = newHostUri;
+					httpClientProp.SetValue(ordSvc, new System.Net.Http.HttpClient { BaseAddress = newHostUri });
 				}
 
 				if(httpClientProp.GetValue(strgSvc) is System.Net.Http.HttpClient strgHostClient)
 				{
-					strgHostClient.BaseAddress = newHostUri;
+					httpClientProp.SetValue(strgSvc, new System.Net.Http.HttpClient { BaseAddress = newHostUri });
 				}
 
 				if(httpClientProp.GetValue(marketSvc) is System.Net.Http.HttpClient marketHostClient)
 				{
-					marketHostClient.BaseAddress = newHostUri;
+					httpClientProp.SetValue(marketSvc, new System.Net.Http.HttpClient { BaseAddress = newHostUri });
 				}
 			}
 			else

@@ -1,5 +1,4 @@
 using Ralmezo.OTS.Application.Contracts.RealtimeApi.Commands;
-using Ralmezo.OTS.Application.Contracts.RealtimeApi.Queries;
 using Ralmezo.OTS.Application.Contracts.RealtimeApi.Versioning;
 using Ralmezo.OTS.Application.Contracts.Strategy;
 using Ralmezo.OTS.Common;
@@ -337,7 +336,7 @@ public class CurrencyPricingForm : OtsBaseForm
                         // This must run before either list is searched for the stored symbol.
                         UpdateAssetDropdowns();
 
-                        if (parsedSymbolType == SymbolType.FuturesContract)
+                        if (parsedSymbolType == SymbolType.Future)
                         {
                             Guid firstVenueId = pair.VenuePoolId != null && pair.VenuePoolId.Count > 0 ? pair.VenuePoolId[0] : Guid.Empty;
                             SymbolDetailsDto details = _cacheService.GetSymbolDetails(firstVenueId, pair.SymbolId);
@@ -358,7 +357,7 @@ public class CurrencyPricingForm : OtsBaseForm
                         }
                         else
                         {
-                            if (parsedSymbolType != SymbolType.FuturesContract && cmbTicker.Items.Contains(storedTicker))
+                            if (parsedSymbolType != SymbolType.Future && cmbTicker.Items.Contains(storedTicker))
                             {
                                 cmbTicker.SelectedIndex = cmbTicker.Items.IndexOf(storedTicker);
                                 cmbContract.SelectedIndex = -1;
@@ -808,14 +807,14 @@ public class CurrencyPricingForm : OtsBaseForm
 
                     // Futures are keyed by BaseAsset and spot types by symbol name. Other symbol
                     // types never appear.
-                    if (symbolDetails.SymbolType == SymbolType.FuturesContract &&
+                    if (symbolDetails.SymbolType == SymbolType.Future &&
                     !string.IsNullOrEmpty(symbolDetails.BaseAsset))
                     {
                         venueContracts.Add(symbolDetails.BaseAsset);
                     }
-                    else if ((symbolDetails.SymbolType == SymbolType.CashFx ||
-                    symbolDetails.SymbolType == SymbolType.SpotCrypto ||
-                    symbolDetails.SymbolType == SymbolType.SpotEquity) &&
+                    else if ((symbolDetails.SymbolType == SymbolType.FXSpot ||
+                    symbolDetails.SymbolType == SymbolType.CryptoSpot ||
+                    symbolDetails.SymbolType == SymbolType.Equity) &&
                     !string.IsNullOrEmpty(sym.Name))
                     {
                         venueSpots.Add(sym.Name);
@@ -1074,6 +1073,8 @@ public class CurrencyPricingForm : OtsBaseForm
         cmbVenue.Size = new Size(130, 94);
         cmbVenue.TabIndex = 3;
         cmbVenue.SelectedIndexChanged += OnInputsChanged;
+        // ItemCheck fires before the check changes, so the lists are rebuilt once it has.
+        cmbVenue.ItemCheck += (s, e) => BeginInvoke(new Action(UpdateAssetDropdowns));
 
         cmbContract.DropDownStyle = ComboBoxStyle.DropDownList;
         cmbContract.Location = new Point(285, 170);

@@ -1,11 +1,8 @@
 using Ralmezo.OTS.Application.Contracts.Orders;
 using Ralmezo.OTS.Application.Contracts.Strategy;
-using Ralmezo.OTS.Common.Enums.Common;
 using Ralmezo.OTS.Common.Enums.Orders;
 using Ralmezo.OTS.Common.Enums.Strategy;
-using Ralmezo.OTS.Excel.Client.Data;
 using Ralmezo.OTS.Excel.Client.Services;
-using Ralmezo.OTS.Excel.WebSocket.Client.Contracts.Notifications;
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -16,7 +13,6 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using System.Windows.Forms;
 using Ralmezo.OTS.Common.Enums.MarketData;
-using Ralmezo.OTS.Excel.WebSocket.Client.Contracts.Notifications.Execution;
 
 namespace Ralmezo.OTS.Excel.Client.Forms;
 
@@ -189,7 +185,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
         // The state checks are tested in order: new, final, ready, paused, running. If a status is
         // in more than one set, the earlier branch wins.
         bool isFinalState = currentStatus.HasValue && FinalStatuses.Contains(currentStatus.Value);
-        bool isReady = currentStatus.HasValue && currentStatus == StrategyInstanceStatus.Ready;
+        bool isReady = currentStatus.HasValue && currentStatus == StrategyInstanceStatus.Started;
         bool isPaused = currentStatus.HasValue && PausedStatuses.Contains(currentStatus.Value);
         bool isRunning = currentStatus.HasValue && RunningStatuses.Contains(currentStatus.Value);
 

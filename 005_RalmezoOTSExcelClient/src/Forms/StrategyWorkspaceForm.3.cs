@@ -274,7 +274,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
 
                 // Every stream except None is listed, and only Book and Trade start checked. The
                 // leg's stored MarketDataStream is not consulted.
-                bool isDefaultSelected = stream == MarketDataStream.Book || stream == MarketDataStream.Trade;
+                bool isDefaultSelected = stream == MarketDataStream.OrderBook || stream == MarketDataStream.Trade;
                 streamCbl.Items.Add(stream, isDefaultSelected);
             }
 

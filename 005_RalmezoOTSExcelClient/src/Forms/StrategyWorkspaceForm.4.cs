@@ -1,8 +1,4 @@
-using Ralmezo.OTS.Application.Contracts.Application;
-using Ralmezo.OTS.Application.Contracts.Order;
-using Ralmezo.OTS.Application.Contracts.Settings;
 using Ralmezo.OTS.Application.Contracts.Strategy;
-using Ralmezo.OTS.Excel.Client.Settings;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

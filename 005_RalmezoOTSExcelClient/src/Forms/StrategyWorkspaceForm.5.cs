@@ -6,13 +6,8 @@ using System.Linq;
 using System.Text.Json;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Ralmezo.OTS.Application.Contracts.Basket;
-using Ralmezo.OTS.Application.Contracts.Currency;
-using Ralmezo.OTS.Application.Contracts.Indesite;
 using Ralmezo.OTS.Application.Contracts.MarketData;
-using Ralmezo.OTS.Application.Contracts.Reference;
 using Ralmezo.OTS.Application.Contracts.RealtimeApi.DTO;
-using Ralmezo.OTS.Application.Contracts.Referrence;
 using Ralmezo.OTS.Application.Contracts.Strategy;
 using Ralmezo.OTS.Common.Enums.MarketData;
 using Ralmezo.OTS.Common.Enums.Orders;
@@ -342,7 +337,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
 
                 OrderType = OrderType.Market,
                 QuantityValue = 0m,
-                TimeInForce = TimeInForce.DAY,
+                TimeInForce = TimeInForce.Day,
                 Metadata = ParseMetadataFromUI(legControls["Leg Metadata"].Text)
             });
         }
@@ -434,7 +429,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
 
                 OrderType = OrderType.Limit,
                 QuantityValue = 0m,
-                TimeInForce = TimeInForce.IOC,
+                TimeInForce = TimeInForce.ImmediateOrCancel,
                 Metadata = ParseMetadataFromUI(legControls["Leg Metadata"].Text)
             });
         }
@@ -544,7 +539,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
                         VenuePool = activeVenues,
                         OrderType = OrderType.Limit,
                         QuantityValue = 0m,
-                        TimeInForce = TimeInForce.IOC,
+                        TimeInForce = TimeInForce.ImmediateOrCancel,
                         Metadata = new Dictionary<string, JsonElement>(metadata)
                     });
                 }

@@ -12,14 +12,10 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ExcelDna.Integration;
-using Ralmezo.OTS.Application.Contracts.Common;
 using Ralmezo.OTS.Application.Contracts.RealtimeApi;
 using Ralmezo.OTS.Application.Contracts.RealtimeApi.Versioning;
 using Ralmezo.OTS.Excel.Client.Services;
 using Ralmezo.OTS.Excel.WebSocket;
-using Ralmezo.OTS.Excel.WebSocket.Messages;
-using Ralmezo.OTS.Excel.WebSocket.Models;
-using Ralmezo.OTS.Excel.WebSocket.Transport;
 
 namespace Ralmezo.OTS.Excel.Client.Forms
 {
@@ -128,7 +124,7 @@ namespace Ralmezo.OTS.Excel.Client.Forms
             panel.Controls.Add(cellPanel, col, row);
         }
 
-        private static void AddLegFieldRow(TableLayoutPanel panel, string fieldName, Control input, Dictionary<string, Control> registry, int col, int row)
+        private static void AddLegFieldRow(TableLayoutPanel panel, string fieldName, Control input, Dictionary<string, Control> registry, int column, int row)
         {
             Label lbl = new Label
             {
@@ -172,7 +168,7 @@ namespace Ralmezo.OTS.Excel.Client.Forms
             // The input is registered under its label text, and a repeated field name replaces the
             // earlier control.
             registry[fieldName] = input;
-            panel.Controls.Add(cellPanel, col, row);
+            panel.Controls.Add(cellPanel, column, row);
         }
 
         /// <summary>
@@ -301,9 +297,9 @@ namespace Ralmezo.OTS.Excel.Client.Forms
         private static ContractMetadata CreateMeta()
         {
             return new ContractMetadata(
-                Version: "1.0",
+                ContractVersion: "1.0",
                 CorrelationId: CorrelationHelper.GetNew(),
-                Timestamp: DateTime.UtcNow
+                CreatedAtUtc: DateTime.UtcNow
             );
         }
 
@@ -345,8 +341,8 @@ namespace Ralmezo.OTS.Excel.Client.Forms
         /// <summary>
         /// This matches each lower-then-upper letter boundary, for example "xQ" in "maxQty".
         /// </summary>
-        [GeneratedRegex("([a-z])([A-Z])")]
-        private static partial Regex ParameterNameRegex();
+        private static readonly Regex ParameterNamePattern = new("([a-z])([A-Z])", RegexOptions.Compiled);
+        private static Regex ParameterNameRegex() => ParameterNamePattern;
 
         protected override void Dispose(bool disposing)
         {

@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Ralmezo.OTS.Excel.Client.Models;
-using Ralmezo.OTS.Excel.Client.UIComponents;
 
 namespace Ralmezo.OTS.Excel.Client.Forms;
 

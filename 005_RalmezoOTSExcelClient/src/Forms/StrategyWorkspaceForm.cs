@@ -305,7 +305,8 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
     #region Button Handlers
     private void BtnClear_Click(object? sender, EventArgs e)
     {
-        // Stop the refresh timer before clearing the state
+        // The refresh timer is paused while the state is cleared and started again at the end,
+        // so a later Create still gets live telemetry.
         if (_uiRefreshTimer.Enabled)
         {
             _uiRefreshTimer.Stop();
@@ -343,6 +344,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
         finally
         {
             _isGridLoadingContext = false;
+            _uiRefreshTimer.Start();
         }
     }
 
@@ -445,10 +447,10 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
                 var command = new CreateStrategyInstanceCommand(
                     Meta: CreateMeta(),
                     StrategyDefinitionId: _selectedDefinition.Id,
-                    Name: txtInstanceName.Text,
+                    StrategyInstanceName: txtInstanceName.Text,
                     PluginName: _selectedDefinition.PluginName,
                     PortfolioId: portfolioGuid,
-                    RiskParameters: riskParams,
+                    RuntimeRiskParameters: riskParams,
                     Parameters: dynamicParams,
                     Legs: customLegs
                 );
@@ -471,7 +473,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
                     _pendingInstanceId = result.StrategyInstanceId;
 
                     // Force refresh cache so the MarketDataDashboard gets the new strategy preventing long awaiting time
-                    await _cacheService.RefreshCacheIfNeededAsync(forceRefresh: true);
+                    await _cacheService.RefreshCacheIfNeededAsync(force: true);
 
                     // Change UI state from creation mode to monitoring mode
                     if (!_isTelemetryTabVisible)
@@ -485,7 +487,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
                     tabLegsContainer.SelectedTab = telemetryPage;
 
                     // Enter monitoring deployment state while awaiting backend loop approval
-                    ApplyFormState(StrategyInstanceStatus.Starting);
+                    ApplyFormState(StrategyInstanceStatus.Loading);
                     // Written after ApplyFormState so this interim text replaces whatever that
                     // call set for Starting, until the refresh timer reports the real status.
                     lblStatusValue.Text = "WAITING SYNC...";
@@ -597,7 +599,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
                 Meta: CreateMeta(),
                 StrategyDefinitionId: _activeInstance.StrategyDefinitionId,
                 StrategyInstanceId: _activeInstance.Id,
-                RiskParameters: riskParams,
+                RuntimeRiskParameters: riskParams,
                 Parameters: dynamicParams
             );
 

@@ -17,8 +17,8 @@ public sealed class ConnectorsObservable : OtsBaseTableObservable
     /// </summary>
     public ConnectorsObservable()
         : base(
-            onEvent: handler => OtsContainer.GetRequiredService<RealtimeApiService>().OnConnectorsCacheUpdated += handler,
-            offEvent: handler => OtsContainer.GetRequiredService<RealtimeApiService>().OnConnectorsCacheUpdated -= handler)
+            bindCacheEvent: handler => OtsContainer.GetRequiredService<RealtimeApiService>().OnConnectorsCacheUpdated += handler,
+            unbindCacheEvent: handler => OtsContainer.GetRequiredService<RealtimeApiService>().OnConnectorsCacheUpdated -= handler)
     {
         _cache = OtsContainer.GetRequiredService<RealtimeApiService>();
     }

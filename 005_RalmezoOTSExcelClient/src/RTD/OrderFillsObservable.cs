@@ -18,8 +18,8 @@ public sealed class OrderFillsObservable : OtsBaseTableObservable
     /// </summary>
     public OrderFillsObservable(Guid orderId)
         : base(
-            onEvent: handler => OtsContainer.GetRequiredService<RealtimeApiService>().OnFillsCacheUpdated += handler,
-            offEvent: handler => OtsContainer.GetRequiredService<RealtimeApiService>().OnFillsCacheUpdated -= handler)
+            bindCacheEvent: handler => OtsContainer.GetRequiredService<RealtimeApiService>().OnFillsCacheUpdated += handler,
+            unbindCacheEvent: handler => OtsContainer.GetRequiredService<RealtimeApiService>().OnFillsCacheUpdated -= handler)
     {
         _orderId = orderId;
         _cache = OtsContainer.GetRequiredService<RealtimeApiService>();

@@ -16,13 +16,13 @@ public sealed class OtsCellObservable : IExcelObservable, IDisposable
     private object? _lastValue;
 
     public OtsCellObservable(
-        Func<object> valueProvider,
-        Action<Action> bind,
-        Action<Action> unbind)
+        Func<object> sessionValueFactory,
+        Action<Action> onUpdate,
+        Action<Action> offUpdate)
     {
-        _valueProvider = valueProvider;
-        _bind = bind;
-        _unbind = unbind;
+        _valueProvider = sessionValueFactory;
+        _bind = onUpdate;
+        _unbind = offUpdate;
     }
 
     public IDisposable Subscribe(IExcelObserver observer)

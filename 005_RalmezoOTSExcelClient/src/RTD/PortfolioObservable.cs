@@ -21,7 +21,7 @@ public sealed class PortfolioObservable : OtsBaseTableObservable
 
     protected override object[,] CompileMatrixPayload()
     {
-        var portfolios = _cache.GetAllPortfolios(summaryOnly: true);
+        var portfolios = _cache.GetAllPortfolios(clean: true);
 
         string[] headers =
         {

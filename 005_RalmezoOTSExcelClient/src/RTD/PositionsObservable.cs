@@ -23,7 +23,7 @@ public sealed class PositionsObservable : OtsBaseTableObservable
 
     protected override object[,] CompileMatrixPayload()
     {
-        var portfolios = _cache.GetAllPortfolios(summaryOnly: false);
+        var portfolios = _cache.GetAllPortfolios(clean: false);
 
         string[] headers =
         {

@@ -337,7 +337,7 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
                 StrategyEngineStatus.Running => "The strategy engine cluster is fully connected, healthy, and processing low-latency financial telemetry.",
                 StrategyEngineStatus.Stopping => "The strategy engine is actively processing a safe-shutdown queue, flushing buffers, and draining connections.",
                 StrategyEngineStatus.Faulted => "CRITICAL: The strategy engine entered a faulted failure mode due to a fatal unhandled infrastructure exception.",
-                StrategyEngineStatus.Created => "The trading engine context is completely empty and uninitialized. No active workspace loaded.",
+                StrategyEngineStatus.Empty => "The trading engine context is completely empty and uninitialized. No active workspace loaded.",
                 _ => $"Current global engine infrastructure lifecycle state: {status}."
             };
         }
@@ -352,7 +352,7 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
             // not listed here hides all five.
             return control.Id switch
             {
-                "btnStatusGrey" => status == StrategyEngineStatus.Created || status == null,
+                "btnStatusGrey" => status == StrategyEngineStatus.Empty || status == null,
                 "btnStatusBlue" => status == StrategyEngineStatus.Starting,
                 "btnStatusYellow" => status == StrategyEngineStatus.Stopping,
                 "btnStatusGreen" => status == StrategyEngineStatus.Running,
@@ -1168,7 +1168,7 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
             {
                 // Unlike GetSelectedStrategyId, errors here propagate to the caller, wrapped with
                 // context "SelectedCell".
-                throw new ContextualOrderDetectionException("A runtime error occurred while attempting to extract the Order ID via Selected Cell.", context: "SelectedCell", originalException: ex);
+                throw new ContextualOrderDetectionException("A runtime error occurred while attempting to extract the Order ID via Selected Cell.", strategy: "SelectedCell", rowNumber: null, innerException: ex);
             }
 
             return Guid.Empty;
@@ -1214,7 +1214,7 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
             catch (Exception ex)
             {
                 // Errors propagate to the caller, wrapped with context "TableHeader".
-                throw new ContextualOrderDetectionException("A runtime error occurred while attempting to extract the Order ID via Table Headers.", context: "TableHeader", originalException: ex);
+                throw new ContextualOrderDetectionException("A runtime error occurred while attempting to extract the Order ID via Table Headers.", strategy: "TableHeader", rowNumber: null, innerException: ex);
             }
 
             return Guid.Empty;

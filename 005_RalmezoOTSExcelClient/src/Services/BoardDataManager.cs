@@ -1,8 +1,6 @@
 using ExcelDna.Integration;
 using System.Runtime.Versioning;
 using Microsoft.Extensions.DependencyInjection;
-using Ralmezo.OTS.Excel.Client.Helpers;
-using Ralmezo.OTS.Excel.Client.Infrastructure;
 
 namespace Ralmezo.OTS.Excel.Client.Services;
 

@@ -1,5 +1,4 @@
 using ExcelDna.Integration;
-using Microsoft.Extensions.Http;
 using Ralmezo.OTS.Application.Contracts.Orders;
 using Ralmezo.OTS.Application.Contracts.Strategy;
 using Ralmezo.OTS.Application.Contracts.Trading;
@@ -150,7 +149,7 @@ public sealed class CacheDataService(
                 _diag.Log("INFO", "Static data cache synchronized with Host.");
             }
             return true;
-        }, retries: 3).ConfigureAwait(false);
+        }, maxRetries: 3).ConfigureAwait(false);
     }
 
     public async Task ReloadStrategyInstance()

@@ -17,7 +17,7 @@ public abstract class ServiceBase
         OtsHttpClient = httpClient ?? throw new ArgumentNullException(nameof(httpClient));
     }
 
-    protected HttpClient OtsHttpClient { get; }
+    protected HttpClient OtsHttpClient { get; private set; }
 
     protected static readonly JsonSerializerOptions JsonOptions = new()
     {

@@ -98,7 +98,8 @@ internal sealed class StrategyService(HttpClient httpClient) : ServiceBase(httpC
             ["PluginName"] = cmd.PluginName,
             ["PortfolioId"] = cmd.PortfolioId,
             ["RuntimeRiskParameters"] = cmd.RuntimeRiskParameters,
-            ["Parameters"] = cmd.Parameters
+            ["Parameters"] = cmd.Parameters,
+            ["Legs"] = cmd.Legs
         };
 
         // Create has no instance id yet, so it sends Guid.Empty. The backend gets the fields in a
@@ -114,26 +115,26 @@ internal sealed class StrategyService(HttpClient httpClient) : ServiceBase(httpC
     /// Start, pause, restart, stop, unload and the panic commands post the command object as it is,
     /// with no request wrapper.
     /// </summary>
-    public Task<StrategyInitializationResult?> StartAsync(StartStrategyInstanceCommand cmd, CancellationToken ct)
+    public Task<StrategyInitializationResult?> StartAsync(StartStrategyInstanceCommand cmd, CancellationToken ct = default)
         => PostCommandAsync<StrategyInitializationResult>("start", cmd, cmd.Meta.CorrelationId, ct);
 
-    public Task<StrategyOperationResult?> PauseAsync(PauseStrategyInstanceCommand cmd, CancellationToken ct)
+    public Task<StrategyOperationResult?> PauseAsync(PauseStrategyInstanceCommand cmd, CancellationToken ct = default)
         => PostCommandAsync<StrategyOperationResult>("pause", cmd, cmd.Meta.CorrelationId, ct);
 
-    public Task<StrategyOperationResult?> RestartAsync(RestartStrategyInstanceCommand cmd, CancellationToken ct)
+    public Task<StrategyOperationResult?> RestartAsync(RestartStrategyInstanceCommand cmd, CancellationToken ct = default)
         => PostCommandAsync<StrategyOperationResult>("restart", cmd, cmd.Meta.CorrelationId, ct);
 
-    public Task<StrategyOperationResult?> StopAsync(StopStrategyInstanceCommand cmd, CancellationToken ct)
+    public Task<StrategyOperationResult?> StopAsync(StopStrategyInstanceCommand cmd, CancellationToken ct = default)
         => PostCommandAsync<StrategyOperationResult>("stop", cmd, cmd.Meta.CorrelationId, ct);
 
-    public Task<StrategyOperationResult?> UnloadAsync(UnloadStrategyInstanceCommand cmd, CancellationToken ct)
+    public Task<StrategyOperationResult?> UnloadAsync(UnloadStrategyInstanceCommand cmd, CancellationToken ct = default)
         => PostCommandAsync<StrategyOperationResult>("unload", cmd, cmd.Meta.CorrelationId, ct);
 
     /// <summary>
     /// This method is named StopAll, but it posts to the "panic" action, which is separate from
     /// "global-panic".
     /// </summary>
-    public Task<StrategyOperationResult?> StopAllAsync(PanicStrategyInstanceCommand cmd, CancellationToken ct)
+    public Task<StrategyOperationResult?> StopAllAsync(PanicStrategyInstanceCommand cmd, CancellationToken ct = default)
         => PostCommandAsync<StrategyOperationResult>("panic", cmd, cmd.Meta.CorrelationId, ct);
 
     public Task<StrategyOperationResult?> UpdateStrategyInstanceParametersAsync(UpdateStrategyInstanceParametersCommand cmd, CancellationToken ct)
@@ -156,10 +157,10 @@ internal sealed class StrategyService(HttpClient httpClient) : ServiceBase(httpC
     /// </summary>
     /// <param name="cmd">The global panic command.</param>
     /// <param name="ct">Cancellation token for the asynchronous operation.</param>
-    public Task<StrategyOperationResult?> GlobalPanicAsync(PanicGlobalCommand cmd, CancellationToken ct)
+    public Task<StrategyOperationResult?> GlobalPanicAsync(PanicGlobalCommand cmd, CancellationToken ct = default)
         => PostCommandAsync<StrategyOperationResult>("global-panic", cmd, cmd.Meta.CorrelationId, ct);
 
-    public Task<StrategyOperationResult?> AddCurrencyPricingPairAsync(AddOrModifyCurrencyPricingPairCommand cmd, CancellationToken ct)
+    public Task<StrategyOperationResult?> AddCurrencyPricingPairAsync(AddOrModifyCurrencyPricingPairCommand cmd, CancellationToken ct = default)
     {
         var payload = new Dictionary<string, object?> { ["Pair"] = cmd.Pair };
         // Add, modify and delete send the same payload shape and differ only in the action name
@@ -170,7 +171,7 @@ internal sealed class StrategyService(HttpClient httpClient) : ServiceBase(httpC
         return PostCommandAsync<StrategyOperationResult>("add-pair", request, cmd.Meta.CorrelationId, ct);
     }
 
-    public Task<StrategyOperationResult?> ModifyCurrencyPricingPairAsync(AddOrModifyCurrencyPricingPairCommand cmd, CancellationToken ct)
+    public Task<StrategyOperationResult?> ModifyCurrencyPricingPairAsync(AddOrModifyCurrencyPricingPairCommand cmd, CancellationToken ct = default)
     {
         var payload = new Dictionary<string, object?> { ["Pair"] = cmd.Pair };
         var request = new StrategyOperationRequest(cmd.StrategyInstanceId, cmd.Meta.CorrelationId, null, payload);
@@ -179,7 +180,7 @@ internal sealed class StrategyService(HttpClient httpClient) : ServiceBase(httpC
         return PostCommandAsync<StrategyOperationResult>("modify-pair", request, cmd.Meta.CorrelationId, ct);
     }
 
-    public Task<StrategyOperationResult?> DeleteCurrencyPricingPairAsync(DeleteCurrencyPricingPairCommand cmd, CancellationToken ct)
+    public Task<StrategyOperationResult?> DeleteCurrencyPricingPairAsync(DeleteCurrencyPricingPairCommand cmd, CancellationToken ct = default)
     {
         var payload = new Dictionary<string, object?> { ["Pair"] = cmd.Pair };
         var request = new StrategyOperationRequest(cmd.StrategyInstanceId, cmd.Meta.CorrelationId, null, payload);

@@ -77,7 +77,7 @@ public static class ConnectorFunctions
             "OTS_CONNECTOR_WATCH",
             callerParams,
             () => new OtsCellObservable(
-                getValueFn: () => 
+                sessionValueFactory: () => 
                 {
                     // Runs on every cache update, so the value always reflects the latest snapshot
                     // rather than one captured at subscribe time.
@@ -90,8 +90,8 @@ public static class ConnectorFunctions
                     }
                     return ExtractConnectorFields(dto, fieldUpper);
                 },
-                subscribeFn: (Action handler) => { _realtimeApi.OnConnectorsCacheUpdated += handler; },
-                unsubscribeFn: (Action handler) => { _realtimeApi.OnConnectorsCacheUpdated -= handler; }
+                onUpdate: (Action handler) => { _realtimeApi.OnConnectorsCacheUpdated += handler; },
+                offUpdate: (Action handler) => { _realtimeApi.OnConnectorsCacheUpdated -= handler; }
             )
         );
     }

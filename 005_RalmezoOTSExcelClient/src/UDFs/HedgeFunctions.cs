@@ -44,7 +44,7 @@ public static class HedgeFunctions
             "OTS_HEDGE_WATCH",
             new object[] { fieldUpper },
             () => new OtsCellObservable(
-                getValueFn: () => 
+                sessionValueFactory: () => 
                 {
                     // Re-read on each hedge cache update; #WAITING is shown until the first
                     // snapshot arrives.
@@ -55,8 +55,8 @@ public static class HedgeFunctions
                     }
                     return ExtractHedgeFields(dto, fieldUpper);
                 },
-                subscribeFn: (Action handler) => { _realtimeApi.OnHedgeCacheUpdated += handler; },
-                unsubscribeFn: (Action handler) => { _realtimeApi.OnHedgeCacheUpdated -= handler; }
+                onUpdate: (Action handler) => { _realtimeApi.OnHedgeCacheUpdated += handler; },
+                offUpdate: (Action handler) => { _realtimeApi.OnHedgeCacheUpdated -= handler; }
             )
         );
     }

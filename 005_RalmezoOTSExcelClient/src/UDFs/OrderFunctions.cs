@@ -424,7 +424,7 @@ public static class OrderFunctions
         // each time OnOrdersCacheUpdated fires.
         return ExcelAsyncUtil.Observe("OTS_WATCH_ORDER", new object[] { orderId, fieldUpper }, () =>
             new OtsCellObservable(
-                getFormula: () =>
+                sessionValueFactory: () =>
                 {
                     var orderDto = _realtimeApi.GetOrder(orderGuid);
                     if (orderDto == null)
@@ -435,8 +435,8 @@ public static class OrderFunctions
                     }
                     return ExtractOrderFields(orderDto, fieldUpper);
                 },
-                subscribe: handler => _realtimeApi.OnOrdersCacheUpdated += handler,
-                unsubscribe: handler => _realtimeApi.OnOrdersCacheUpdated -= handler
+                onUpdate: handler => _realtimeApi.OnOrdersCacheUpdated += handler,
+                offUpdate: handler => _realtimeApi.OnOrdersCacheUpdated -= handler
             )
         );
     }
@@ -478,7 +478,7 @@ public static class OrderFunctions
 
         return ExcelAsyncUtil.Observe("OTS_WATCH_FILL", new object[] { orderId, index, fieldUpper }, () =>
             new OtsCellObservable(
-                getFormula: () =>
+                sessionValueFactory: () =>
                 {
                     var executions = _realtimeApi.GetExecutions(orderGuid);
                     if (executions.Count == 0 || index > executions.Count)
@@ -488,8 +488,8 @@ public static class OrderFunctions
                     // Converts the 1-based index to 0-based: index 1 reads executions[0].
                     return ExtractFillFields(executions[index - 1], fieldUpper);
                 },
-                subscribe: handler => _realtimeApi.OnFillsCacheUpdated += handler,
-                unsubscribe: handler => _realtimeApi.OnFillsCacheUpdated -= handler
+                onUpdate: handler => _realtimeApi.OnFillsCacheUpdated += handler,
+                offUpdate: handler => _realtimeApi.OnFillsCacheUpdated -= handler
             )
         );
     }

@@ -76,22 +76,27 @@ public static class PositionFunctions
     }
 
     /// <summary>
-    /// The field arrives already upper-cased, and the parse here ignores case.
+    /// The field arrives already upper-cased, and the parse here ignores case. The portfolio's first
+    /// asset exposure answers, or its first cash balance when it holds no asset.
     /// </summary>
     private static object ExtractPortfolioFields(RmsPortfolioTelemetryDto dto, string rawField)
     {
-        if (!Enum.TryParse<RtdPortfolioFields>(rawField, true, out var field)) return "#INVALID_FIELD";
+        if (!Enum.TryParse<RtdPositionFields>(rawField, true, out var field)) return "#INVALID_FIELD";
+        var cash = dto.CashBalances?.FirstOrDefault();
+        var asset = dto.AssetExposures?.FirstOrDefault();
+        if (cash is null && asset is null) return "#NO_POSITION";
         return field switch
         {
-            RtdPortfolioFields.TraderId => dto.TraderId.ToString(),
-            RtdPortfolioFields.PortfolioId => dto.PortfolioId.ToString(),
-            RtdPortfolioFields.PortfolioName => dto.PortfolioName,
-            RtdPortfolioFields.CanTrade => dto.CanTrade,
-            RtdPortfolioFields.IsActive => dto.IsActive,
-            RtdPortfolioFields.MaxNotionalLimit => (double)dto.MaxNotionalLimit,
-            RtdPortfolioFields.CurrentOpenNotional => (double)dto.CurrentOpenNotional,
-            RtdPortfolioFields.MaxDailyVolumeLimit => (double)dto.MaxDailyVolumeLimit,
-            RtdPortfolioFields.CurrentDailyVolumeSpent => (double)dto.CurrentDailyVolumeSpent,
+            RtdPositionFields.VenueId => (asset?.VenueId ?? cash!.VenueId).ToString(),
+            RtdPositionFields.VenueName => asset?.VenueName ?? cash!.VenueName,
+            RtdPositionFields.Currency => cash?.Currency ?? "-",
+            RtdPositionFields.Ticker => asset?.Ticker ?? cash!.Currency,
+            RtdPositionFields.Type => asset?.Type ?? cash!.Type,
+            RtdPositionFields.Side => asset?.Side ?? cash!.Side,
+            RtdPositionFields.Reserved => (double)(asset?.Reserved ?? cash!.Reserved),
+            RtdPositionFields.Available => (double)(asset?.Available ?? cash!.Available),
+            RtdPositionFields.AveragePrice => (double)(asset?.AveragePrice ?? 0m),
+            RtdPositionFields.LastPrice => (double)(asset?.LastPrice ?? 0m),
             _ => "#INVALID_FIELD"
         };
     }

@@ -11,5 +11,6 @@ public enum StrategyEngineStatus
     Running,
     Stopping,
     ShuttingDown,
-    Faulted
+    Faulted,
+    Unreachable
 }
