@@ -752,6 +752,13 @@ namespace ExcelDna.Integration.Internal
 
         public void Activate() => Workbook.ActiveSheet = this;
 
+        /// <summary>Moves the active cell, as a click on the cell does.</summary>
+        public void Select(int row, int column)
+        {
+            SelectedRow = row;
+            SelectedColumn = column;
+        }
+
         public Range UsedRange
         {
             get

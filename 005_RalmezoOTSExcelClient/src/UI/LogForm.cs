@@ -1,4 +1,5 @@
 using Ralmezo.OTS.Excel.Client.Core;
+using Ralmezo.OTS.Excel.Client.Forms;
 using Ralmezo.OTS.Excel.Client.Services;
 
 namespace Ralmezo.OTS.Excel.Client.UI;
@@ -7,7 +8,7 @@ namespace Ralmezo.OTS.Excel.Client.UI;
 /// The session's diagnostic entries, newest last; entries logged while the window is open are
 /// appended as they come, on the window's own thread.
 /// </summary>
-public sealed class LogForm : Form
+public sealed class LogForm : OtsBaseForm
 {
     private readonly DiagnosticManager _diag = OtsContainer.GetRequiredService<DiagnosticManager>();
     private readonly ListView lstEntries = new() { Name = "lstEntries", Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, GridLines = true };
@@ -15,7 +16,6 @@ public sealed class LogForm : Form
     public LogForm()
     {
         Text = "Ralmezo OTS - Logs";
-        Font = new Font("Segoe UI", 9F);
         Size = new Size(900, 480);
         lstEntries.Columns.Add("Time", 110);
         lstEntries.Columns.Add("Level", 80);

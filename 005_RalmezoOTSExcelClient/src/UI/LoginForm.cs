@@ -1,5 +1,6 @@
 using Ralmezo.OTS.Excel.Client.Configuration;
 using Ralmezo.OTS.Excel.Client.Core;
+using Ralmezo.OTS.Excel.Client.Forms;
 
 namespace Ralmezo.OTS.Excel.Client.UI;
 
@@ -8,7 +9,7 @@ namespace Ralmezo.OTS.Excel.Client.UI;
 /// A failure is shown and the form stays open; success starts the heartbeat monitor and closes
 /// the form with DialogResult.OK.
 /// </summary>
-public sealed class LoginForm : Form
+public sealed class LoginForm : OtsBaseForm
 {
     private readonly TextBox txtUser = new() { Name = "txtUser", Width = 240 };
     private readonly TextBox txtPassword = new() { Name = "txtPassword", Width = 240, UseSystemPasswordChar = true };
@@ -19,7 +20,6 @@ public sealed class LoginForm : Form
     public LoginForm(string currentTrader)
     {
         Text = $"Ralmezo OTS - Log In ({OtsConfiguration.Current.Name})";
-        Font = new Font("Segoe UI", 9F);
         FormBorderStyle = FormBorderStyle.FixedDialog;
         MaximizeBox = MinimizeBox = false;
         AutoSize = true;

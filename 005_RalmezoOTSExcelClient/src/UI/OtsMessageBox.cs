@@ -8,45 +8,65 @@ public sealed class OtsMessageBox : Form
     private OtsMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
     {
         Text = caption;
+        Font = new Font("Segoe UI", 9F);
         FormBorderStyle = FormBorderStyle.FixedDialog;
         StartPosition = FormStartPosition.CenterScreen;
         MinimizeBox = MaximizeBox = false;
+        ShowInTaskbar = false;
         TopMost = true;
-        AutoSize = true;
-        AutoSizeMode = AutoSizeMode.GrowAndShrink;
-        Padding = new Padding(12);
 
-        var layout = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true, Dock = DockStyle.Fill };
-        layout.Controls.Add(new Label
+        var message = new Label
         {
+            Name = "lblText",
             Text = (icon is MessageBoxIcon.Warning or MessageBoxIcon.Error ? "⚠ " : string.Empty) + text,
-            AutoSize = true,
-            MaximumSize = new Size(460, 0)
-        });
+            Location = new Point(16, 16)
+        };
+        message.Size = TextRenderer.MeasureText(message.Text, Font, new Size(460, 0), TextFormatFlags.WordBreak) + new Size(8, 8);
+        Controls.Add(message);
 
-        var answers = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, AutoSize = true, Anchor = AnchorStyles.Right };
         DialogResult[] results = buttons switch
         {
-            MessageBoxButtons.OKCancel => [DialogResult.Cancel, DialogResult.OK],
-            MessageBoxButtons.YesNo => [DialogResult.No, DialogResult.Yes],
-            MessageBoxButtons.YesNoCancel => [DialogResult.Cancel, DialogResult.No, DialogResult.Yes],
-            MessageBoxButtons.RetryCancel => [DialogResult.Cancel, DialogResult.Retry],
-            MessageBoxButtons.AbortRetryIgnore => [DialogResult.Ignore, DialogResult.Retry, DialogResult.Abort],
+            MessageBoxButtons.OKCancel => [DialogResult.OK, DialogResult.Cancel],
+            MessageBoxButtons.YesNo => [DialogResult.Yes, DialogResult.No],
+            MessageBoxButtons.YesNoCancel => [DialogResult.Yes, DialogResult.No, DialogResult.Cancel],
+            MessageBoxButtons.RetryCancel => [DialogResult.Retry, DialogResult.Cancel],
+            MessageBoxButtons.AbortRetryIgnore => [DialogResult.Abort, DialogResult.Retry, DialogResult.Ignore],
             _ => [DialogResult.OK]
         };
-        foreach (var result in results)
+
+        var textSize = message.Size;
+        int width = Math.Max(textSize.Width + 32, results.Length * 88 + 24);
+        int top = 16 + textSize.Height + 16;
+        for (int i = 0; i < results.Length; i++)
         {
-            var button = new Button { Name = "btn" + result, Text = result.ToString(), DialogResult = result, AutoSize = true };
-            answers.Controls.Add(button);
-            if (result is DialogResult.Cancel or DialogResult.No) CancelButton = button;
+            var button = new Button
+            {
+                Name = "btn" + results[i],
+                Text = results[i].ToString(),
+                DialogResult = results[i],
+                Size = new Size(80, 28),
+                Location = new Point(width - (results.Length - i) * 88, top)
+            };
+            Controls.Add(button);
+            if (i == 0) AcceptButton = button;
+            if (results[i] is DialogResult.Cancel or DialogResult.No) CancelButton = button;
         }
-        layout.Controls.Add(answers);
-        Controls.Add(layout);
+        ClientSize = new Size(width, top + 44);
     }
 
     public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
     {
-        using var box = new OtsMessageBox(text, caption, buttons, icon);
-        return box.ShowDialog();
+        // A modal loop installs the WinForms synchronization context on the calling thread; the
+        // caller's own context comes back afterwards, as it does after a system message box.
+        var callerContext = SynchronizationContext.Current;
+        try
+        {
+            using var box = new OtsMessageBox(text, caption, buttons, icon);
+            return box.ShowDialog();
+        }
+        finally
+        {
+            SynchronizationContext.SetSynchronizationContext(callerContext);
+        }
     }
 }

@@ -1,0 +1,15 @@
+#!/usr/bin/env bash
+# Builds, starts the OTS backend stand-in and the Excel stand-in with the add-in; type commands at it.
+set -euo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+
+dotnet build Ralmezo.OTS.sln -nologo -v:q -clp:ErrorsOnly
+dotnet stubs/OtsServer/bin/Debug/net10.0/OtsServer.dll > ots-server.log 2>&1 &
+server=$!
+trap 'kill $server 2>/dev/null' EXIT
+sleep 3
+echo "OTS backend stand-in started (log: ots-server.log)"
+
+host=(mono stubs/ExcelHost/bin/Debug/net48/ExcelHost.exe 005_RalmezoOTSExcelClient/bin/Debug/net48/Ralmezo.OTS.Excel.Client.dll)
+if [ -n "${DISPLAY:-}" ]; then "${host[@]}"; else xvfb-run -a "${host[@]}"; fi

@@ -1,0 +1,172 @@
+using System.Reflection;
+using Ralmezo.OTS.Common.Enums.Strategy;
+using Ralmezo.OTS.Excel.Client.Configuration;
+using Ralmezo.OTS.Excel.Client.Core;
+using Ralmezo.OTS.Excel.Client.Services;
+using Ralmezo.OTS.Excel.Client.UI;
+using Ralmezo.OTS.Excel.WebSocket.Interfaces;
+using Xunit;
+
+namespace Ralmezo.OTS.Tests;
+
+/// <summary>The session jobs: start, log in and out, status, hedge labels, cache, logs, environments, expiry.</summary>
+public sealed class SessionJobTests(ExcelFixture excel) : ExcelJobTest(excel)
+{
+    [Fact]
+    public void StartShowsTheLoggedOutRibbonWithTheEngineStatus()
+    {
+        LogOut();
+        Assert.True(WaitUntil(() => Run("ribbon").Contains("btnStatusGreen: label=\"Running\" enabled=True visible=True")));
+
+        var ribbon = Run("ribbon");
+        Assert.Contains("btnLogin: label=\"Log In\" enabled=True", ribbon);
+        Assert.Contains("btnNewOrder: label=\"New Order\" enabled=False", ribbon);
+        Assert.Contains("btnLoggedUserDisconnected: label=\"NOT LOGGED IN\" enabled=True visible=True", ribbon);
+    }
+
+    [Fact]
+    public void LogInRefusesBadCredentialsThenStartsTheSession()
+    {
+        LogOut();
+        Run("press btnLogin");
+        var form = WaitForForm<LoginForm>();
+        SubmitLogin(form, "trader1", "wrong");
+        Assert.True(WaitUntil(() => OnForm(form, () => Find<Label>(form, "lblMessage").Text) == "Auth Error: Invalid credentials (400)."),
+            OnForm(form, () => Find<Label>(form, "lblMessage").Text));
+        Assert.False(form.IsDisposed);
+
+        SubmitLogin(form, "", "ots-pass-1");
+        Assert.True(WaitUntil(() => OnForm(form, () => Find<Label>(form, "lblMessage").Text).StartsWith("Auth Error")));
+
+        SubmitLogin(form, "trader1", "ots-pass-1");
+        Assert.True(WaitUntil(() => form.IsDisposed && AuthService.IsAuthenticated));
+
+        var cache = OtsContainer.GetRequiredService<CacheDataService>();
+        Assert.Equal(["BINANCE", "B3"], cache.GetCachedVenues().Select(v => v.Name).OrderByDescending(n => n).ToArray());
+        Assert.Equal(6, cache.GetAllStrategyDefinitions().Count);
+        Assert.NotEqual(Guid.Empty, cache.GetPortfolioId("ALPHA"));
+        Assert.True(OtsContainer.GetRequiredService<IWebSocketClient>().IsConnected);
+        Assert.True(WaitUntil(() => Run("ribbon").Contains("btnLogoff: label=\"Log Out\" enabled=True")));
+        var ribbon = Run("ribbon");
+        Assert.Contains("btnLoggedUserConnected: label=\"TRADER1\" enabled=True visible=True", ribbon);
+        Assert.Contains("btnNewOrder: label=\"New Order\" enabled=True", ribbon);
+    }
+
+    [Fact]
+    public void VerifyStatusReadsTheHeartbeat()
+    {
+        Diagnostics.EngineStatus = null;
+        Run("press btnCheck");
+        Assert.True(WaitUntil(() => Diagnostics.EngineStatus == StrategyEngineStatus.Running));
+        Assert.True(WaitUntil(() => Run("ribbon").Contains("btnStatusGreen: label=\"Running\" enabled=True visible=True")));
+        Assert.Contains(Diagnostics.Entries, e => e.Message == "Engine Status: Running.");
+    }
+
+    [Fact]
+    public void HedgeLabelsFollowTheHub()
+    {
+        LogIn();
+        Assert.True(WaitUntil(() => Run("ribbon").Contains("lblHedgeTicker: label=\"Contract: WDOF27\"")));
+        var ribbon = Run("ribbon");
+        Assert.Contains("btnHedgeStatusGreen: label=\"Started\" enabled=True visible=True", ribbon);
+        Assert.Contains("Forward Points: 12.50", ribbon);
+        Assert.DoesNotContain("Last Trade: 0.000", ribbon);
+    }
+
+    [Fact]
+    public void RefreshCacheReloadsReferenceData()
+    {
+        LogIn();
+        int before = Diagnostics.Entries.Count(e => e.Message == "Static data cache synchronized with Host.");
+        Run("press btnRefreshCache");
+        Assert.True(WaitUntil(() => Diagnostics.Entries.Count(e => e.Message == "Static data cache synchronized with Host.") > before));
+        Assert.NotEmpty(OtsContainer.GetRequiredService<CacheDataService>().GetCachedSymbols());
+    }
+
+    [Fact]
+    public void LogsWindowListsEntriesAsTheyCome()
+    {
+        Run("press btnShowDiagnostics");
+        var form = WaitForForm<LogForm>();
+        var list = Find<ListView>(form, "lstEntries");
+        Assert.True(WaitUntil(() => OnForm(form, () => list.Items.Count) >= Diagnostics.Entries.Count - 1));
+
+        Diagnostics.Log("WARN", "entry written while the log window is open");
+        Assert.True(WaitUntil(() => OnForm(form, () => list.Items.Cast<ListViewItem>().Any(i => i.SubItems[2].Text == "entry written while the log window is open"))));
+        OnForm(form, form.Close);
+    }
+
+    [Fact]
+    public async Task SwitchingEnvironmentMovesTheSessionToItsHost()
+    {
+        LogIn();
+        var declined = RunAsync("select envCombo 2");
+        Answer(DialogResult.No);
+        await declined;
+        Assert.Equal("Mocked", OtsConfiguration.Current.Name);
+        Assert.True(AuthService.IsAuthenticated);
+
+        try
+        {
+            var switching = RunAsync("select envCombo 1");
+            Answer(DialogResult.Yes);
+            await switching;
+            Assert.False(AuthService.IsAuthenticated);
+            Assert.Equal("Sandbox", OtsConfiguration.Current.Name);
+            var client = (System.Net.Http.HttpClient)NonPublic(OtsContainer.GetRequiredService<CacheDataService>(), "OtsHttpClient")!;
+            Assert.Equal(5102, client.BaseAddress!.Port);
+
+            var form = WaitForForm<LoginForm>();
+            SubmitLogin(form, "trader1", "ots-pass-1");
+            Assert.True(WaitUntil(() => form.IsDisposed && AuthService.IsAuthenticated));
+            Assert.True(OtsContainer.GetRequiredService<IWebSocketClient>().IsConnected);
+        }
+        finally
+        {
+            var back = RunAsync("select envCombo 0");
+            Answer(DialogResult.Yes);
+            await back;
+            OnForm(WaitForForm<LoginForm>(), () => WaitForForm<LoginForm>().Close());
+        }
+        Assert.Equal("Mocked", OtsConfiguration.Current.Name);
+    }
+
+    [Fact]
+    public void LogOutEndsTheSession()
+    {
+        LogIn();
+        Run("press btnLogoff");
+        Assert.False(AuthService.IsAuthenticated);
+        Assert.False(OtsContainer.GetRequiredService<IWebSocketClient>().IsConnected);
+        Assert.Null(OtsContainer.GetRequiredService<RealtimeApiService>().GetHedge());
+        Assert.Contains("btnNewOrder: label=\"New Order\" enabled=False", Run("ribbon"));
+
+        Run("goto Sheet1!H1");
+        Run("H1 =OTS_PORTFOLIOS_SPILL_TABLE()");
+        Assert.Equal("#AUTH_REQUIRED", Cell("H1"));
+        Run("H1 ");
+    }
+
+    [Fact]
+    public void SessionExpiresWhenItsTimeIsUp()
+    {
+        LogOut();
+        var minutes = typeof(OtsConfiguration).GetProperty(nameof(OtsConfiguration.SessionExpirationMinutes))!;
+        minutes.SetValue(null, 0);
+        try
+        {
+            Excel.TakeOutput();
+            Run("press btnLogin");
+            var form = WaitForForm<LoginForm>();
+            SubmitLogin(form, "trader1", "ots-pass-1");
+            Assert.True(WaitUntil(() => form.IsDisposed));
+            Assert.True(WaitUntil(() => !AuthService.IsAuthenticated));
+            Assert.True(WaitUntil(() => Excel.TakeOutput().Contains("SESSION EXPIRED")));
+            Assert.True(WaitUntil(() => Run("ribbon").Contains("btnLogin: label=\"Log In\" enabled=True")));
+        }
+        finally
+        {
+            minutes.SetValue(null, 60);
+        }
+    }
+}
