@@ -16,7 +16,8 @@ public sealed class SessionJobTests(ExcelFixture excel) : ExcelJobTest(excel)
     public void StartShowsTheLoggedOutRibbonWithTheEngineStatus()
     {
         LogOut();
-        Assert.True(WaitUntil(() => Run("ribbon").Contains("btnStatusGreen: label=\"Running\" enabled=True visible=True")));
+        // The monitor polls every 15 seconds; a first poll that timed out is repeated by then.
+        Assert.True(WaitUntil(() => Run("ribbon").Contains("btnStatusGreen: label=\"Running\" enabled=True visible=True"), 25000));
 
         var ribbon = Run("ribbon");
         Assert.Contains("btnLogin: label=\"Log In\" enabled=True", ribbon);
