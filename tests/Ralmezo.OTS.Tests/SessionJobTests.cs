@@ -16,6 +16,8 @@ public sealed class SessionJobTests(ExcelFixture excel) : ExcelJobTest(excel)
     public void StartShowsTheLoggedOutRibbonWithTheEngineStatus()
     {
         LogOut();
+        // As at start (the ribbon's onLoad); an expired session in an earlier test stops the monitor.
+        OtsContainer.GetRequiredService<OtsBootstrapper>().StartHeartbeatMonitor();
         // The monitor polls every 15 seconds; a first poll that timed out is repeated by then.
         Assert.True(WaitUntil(() => Run("ribbon").Contains("btnStatusGreen: label=\"Running\" enabled=True visible=True"), 25000));
 
