@@ -439,7 +439,7 @@ public sealed class OtsHub(OtsState state) : Hub
 
 /// <summary>
 /// Moves prices twice a second and pushes books, tickers and trades for each live subscription,
-/// with the dollar hedge following its contract's price; every tenth tick a connector heartbeat.
+/// with the dollar hedge following its contract's price and its instance's status; every tenth tick a connector heartbeat.
 /// </summary>
 public sealed class PriceGenerator(OtsState state, IHubContext<OtsHub> hub) : BackgroundService
 {
@@ -471,7 +471,8 @@ public sealed class PriceGenerator(OtsState state, IHubContext<OtsHub> hub) : Ba
                 {
                     var contract = state.Seed.SymbolMappings.FirstOrDefault(m => m.Symbol?.Ticker == hedge.Ticker);
                     var last = contract is null ? hedge.LastTradePrice : state.Tick(contract.SymbolId);
-                    state.Hedge = hedge with { LastTradePrice = last, SpotPrice = Math.Round(last - hedge.ForwardPoints, 4) };
+                    var status = state.Seed.Instances.FirstOrDefault(i => i.Id == hedge.StrategyInstanceId)?.Status.ToString() ?? hedge.Status;
+                    state.Hedge = hedge with { LastTradePrice = last, SpotPrice = Math.Round(last - hedge.ForwardPoints, 4), Status = status };
                 }
                 batch = new MarketDataBatchDto(Guid.Empty, Guid.Empty, Guid.Empty, books, tickers, trades, state.Hedge);
 

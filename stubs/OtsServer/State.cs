@@ -51,6 +51,7 @@ public sealed class OtsState
     public Dictionary<Guid, Subscription> Subscriptions { get; } = [];
     public HedgeExposureDto? Hedge { get; set; }
     private readonly Random _random = new(7);
+    private readonly Dictionary<Guid, decimal> _anchors = [];
 
     public static StrategyInstanceStatusDto StatusOf(StrategyInstanceDto instance) => new(
         Guid.Empty, Guid.Empty, Guid.Empty, instance.Id, instance.Name, instance.Status.ToString(),
@@ -61,11 +62,15 @@ public sealed class OtsState
 
     public string VenueName(Guid venueId) => Seed.Venues.FirstOrDefault(v => v.Id == venueId)?.VenueName ?? "N/A";
 
-    /// <summary>Moves a symbol's price by up to 0.1% either way and returns the new price.</summary>
+    /// <summary>
+    /// Moves a symbol's price by up to 0.1% either way, pulled back towards its seeded price, and
+    /// returns the new price.
+    /// </summary>
     public decimal Tick(Guid symbolId)
     {
         var price = Seed.Prices.TryGetValue(symbolId, out var current) ? current : 100m;
-        price = Math.Round(price * (1m + (decimal)(_random.NextDouble() - 0.5) / 500m), 4);
+        var anchor = _anchors.TryGetValue(symbolId, out var seeded) ? seeded : _anchors[symbolId] = price;
+        price = Math.Round(price * (1m + (decimal)(_random.NextDouble() - 0.5) / 500m) + (anchor - price) / 50m, 4);
         Seed.Prices[symbolId] = price;
         return price;
     }

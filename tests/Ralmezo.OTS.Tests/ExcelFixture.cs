@@ -106,6 +106,22 @@ public abstract class ExcelJobTest(ExcelFixture excel)
         return Excel.Host.Session.Invoke(() => sheet.At(range.Row, range.Column).Text);
     }
 
+    /// <summary>Adds a sheet, activates it and selects A1, so a board lands on a clean sheet.</summary>
+    protected void NewSheet(string name)
+    {
+        Excel.Host.Session.Invoke(() => Excel.Host.Session.Application.Workbook.Worksheets.Add().Name = name);
+        Run("goto A1");
+    }
+
+    /// <summary>The shown text of a block of cells, a row a line, cells split by '|'.</summary>
+    protected string Block(string from, int rows, int columns)
+    {
+        var sheet = Excel.Host.Session.Application.ActiveSheet;
+        var start = sheet.Range[from];
+        return Excel.Host.Session.Invoke(() => string.Join("\n", Enumerable.Range(0, rows).Select(r =>
+            string.Join("|", Enumerable.Range(0, columns).Select(c => sheet.At(start.Row + r, start.Column + c).Text)))));
+    }
+
     protected bool WaitForCell(string address, Func<string, bool> condition, int milliseconds = 15000) =>
         WaitUntil(() => condition(Cell(address)), milliseconds);
 
