@@ -350,7 +350,7 @@ IResult PairCommand(OperationRequest request, string action)
         var instance = Find(request.StrategyInstanceId);
         if (instance is null) return Results.Json(new StrategyOperationResult { IsSuccess = false, Message = "Unknown strategy instance.", CorrelationId = request.CorrelationId });
         var pair = request.Metadata!["Pair"];
-        Guid legId = pair.TryGetProperty("strategyInstanceLegId", out var id) && id.ValueKind == JsonValueKind.String ? id.GetGuid() : Guid.Empty;
+        Guid legId = pair.Deserialize<PairLeg>(OtsState.Json)?.StrategyInstanceLegId ?? Guid.Empty;
         var leg = instance.Legs.FirstOrDefault(l => l.Id == legId);
         if (action != "add-pair" && leg is null) return Results.Json(new StrategyOperationResult { IsSuccess = false, Message = "Unknown pricing pair leg.", CorrelationId = request.CorrelationId });
 
@@ -390,6 +390,9 @@ app.Run();
 public sealed record OperationRequest(Guid StrategyInstanceId, long CorrelationId, string? Reason, Dictionary<string, JsonElement>? Metadata);
 
 public sealed record RefreshRequest(string RefreshToken);
+
+/// <summary>The leg a pricing pair command names.</summary>
+public sealed record PairLeg(Guid? StrategyInstanceLegId);
 
 /// <summary>A new leg of the pricing instance, with a fresh id.</summary>
 public sealed class StrategyInstanceLegId : StrategyInstanceLegDto

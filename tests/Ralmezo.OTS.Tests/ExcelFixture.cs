@@ -96,6 +96,9 @@ public abstract class ExcelJobTest(ExcelFixture excel)
 
     protected static void Click(Form form, string button) => OnForm(form, () => Find<Button>(form, button).PerformClick());
 
+    /// <summary>For a button that opens a modal window: clicks it without waiting for the handler.</summary>
+    protected static void ClickLater(Form form, string button) => form.BeginInvoke(new Action(() => Find<Button>(form, button).PerformClick()));
+
     /// <summary>Answers the add-in's message box with the given button.</summary>
     protected static void Answer(DialogResult answer) => Click(WaitForForm<OtsMessageBox>(), "btn" + answer);
 

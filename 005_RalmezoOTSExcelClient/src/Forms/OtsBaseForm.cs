@@ -16,9 +16,11 @@ public class OtsBaseForm : Form
     protected override void OnLoad(EventArgs e)
     {
         // Mono's WindowsFormsSynchronizationContext posts every continuation to the first UI thread
-        // it was created on; this window's own context sends them to this window's thread instead.
+        // it was created on, and new controls install it again; this window's own context sends
+        // them to this window's thread instead.
         if (Type.GetType("Mono.Runtime") != null)
         {
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             SynchronizationContext.SetSynchronizationContext(new WindowSynchronizationContext(this));
         }
         base.OnLoad(e);
@@ -26,7 +28,18 @@ public class OtsBaseForm : Form
 
     private sealed class WindowSynchronizationContext(Control window) : SynchronizationContext
     {
-        public override void Post(SendOrPostCallback d, object? state) => window.BeginInvoke(d, state);
+        /// <summary>A continuation that arrives after the window closed has no window left to update and is dropped.</summary>
+        public override void Post(SendOrPostCallback d, object? state)
+        {
+            try
+            {
+                if (window.IsHandleCreated) window.BeginInvoke(d, state);
+            }
+            catch (InvalidOperationException)
+            {
+                // The window closed between the check and the call.
+            }
+        }
 
         public override void Send(SendOrPostCallback d, object? state) => window.Invoke(d, state);
 

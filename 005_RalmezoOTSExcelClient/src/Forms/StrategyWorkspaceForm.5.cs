@@ -197,8 +197,12 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
                 var rowId = rowValue is Guid g ? g : (Guid?)null;
                 if (rowId == instanceId)
                 {
+                    // The selection raised here must not hydrate the instance again, which would
+                    // queue this same work once more (Mono raises it even for the current cell).
+                    _isGridLoadingContext = true;
                     row.Selected = true;
                     dgvActiveInstances.CurrentCell = row.Cells[0];
+                    _isGridLoadingContext = false;
                     break;
                 }
             }

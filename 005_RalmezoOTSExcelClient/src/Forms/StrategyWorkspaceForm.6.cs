@@ -347,6 +347,9 @@ namespace Ralmezo.OTS.Excel.Client.Forms
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null)) components.Dispose();
+            // Mono's grid clears its selection while it is disposed; that must not load an instance
+            // into the closing window.
+            dgvActiveInstances.SelectionChanged -= DgvActiveInstances_SelectionChanged;
             base.Dispose(disposing);
         }
     }

@@ -268,7 +268,7 @@ namespace Ralmezo.OTS.Excel.Client.Forms
 				var layout = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, AutoScroll = true, BackColor = Color.FloralWhite };
 				for (int c = 0; c < 3; c++) layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 33.33f));
 				int index = 0;
-				foreach (var field in controls)
+				foreach (var field in controls.ToList())
 				{
 					AddLegFieldRow(layout, field.Key, field.Value, controls, column: index % 3, row: index / 3);
 					index++;

@@ -145,6 +145,7 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
                       <button id='btnCurrencyPricing' label='Currency Pricing' imageMso='WorkflowSettings' onAction='OnCurrencyPricingClick' getEnabled='IsFullConnected' />
                       <separator id='sepStratActions' />
                       <button id='btnStrategy' label='Strategy Workspace' size='large' imageMso='ChartMoreElement' onAction='OnStrategyClick' getEnabled='IsFullConnected' />
+                      <button id='btnStopStrategy' label='Stop Strategy' imageMso='CancelRequest' onAction='OnStopAllClick' getEnabled='IsFullConnected' />
                       <separator id='sepStratGlobalPanic' />
                       <button id='btnGlobalPanic' label='Stop All' size='large' imageMso='TrustCenter' onAction='OnGlobalPanicClick' getEnabled='IsFullConnected' />
                     </group>
