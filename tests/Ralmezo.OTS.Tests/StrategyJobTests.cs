@@ -301,6 +301,9 @@ public sealed class StrategyJobTests(ExcelFixture excel) : ExcelJobTest(excel)
             Assert.True(WaitUntil(() => Feedback().StartsWith("Validation Rejection: Base currency cannot be identical")), Feedback());
             Select("cmbBaseCurrency", "USD");
             Assert.True(WaitUntil(() => Feedback() == "Validation Rejection: Pricing pair USD/BRL already registered in cache."), Feedback());
+            Select("cmbBaseCurrency", "BRL");
+            Select("cmbQuoteCurrency", "USD");
+            Assert.True(WaitUntil(() => Feedback() == "Risk Guard Alert: Inverted pricing path USD/BRL detected. Inversion denied."), Feedback());
 
             Select("cmbBaseCurrency", "BTC");
             Select("cmbQuoteCurrency", "USDT");
