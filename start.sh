@@ -5,10 +5,7 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 
 dotnet build Ralmezo.OTS.sln -nologo -v:q -clp:ErrorsOnly
-dotnet stubs/OtsServer/bin/Debug/net10.0/OtsServer.dll > ots-server.log 2>&1 &
-server=$!
-trap 'kill $server 2>/dev/null' EXIT
-sleep 3
+source stubs/OtsServer/serve.sh
 echo "OTS backend stand-in started (log: ots-server.log)"
 
 host=(mono stubs/ExcelHost/bin/Debug/net48/ExcelHost.exe 005_RalmezoOTSExcelClient/bin/Debug/net48/Ralmezo.OTS.Excel.Client.dll)

@@ -7,13 +7,7 @@ export MONO_IOMAP=all
 dotnet build Ralmezo.OTS.sln -nologo -v:q -clp:ErrorsOnly
 
 # The backend stand-in serves the add-in's jobs during the tests.
-dotnet stubs/OtsServer/bin/Debug/net10.0/OtsServer.dll > ots-server.log 2>&1 &
-server=$!
-trap 'kill $server 2>/dev/null' EXIT
-for _ in $(seq 1 60); do
-    curl -sf http://127.0.0.1:5101/api/ops/strategy/heartbeat >/dev/null && break
-    sleep 0.5
-done
+source stubs/OtsServer/serve.sh
 
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 log=$(mktemp)
