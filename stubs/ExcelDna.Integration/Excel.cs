@@ -98,7 +98,7 @@ namespace ExcelDna.Integration.Internal
             else
             {
                 cell.Formula = null;
-                cell.Sheet.Write(cell, ParseConstant(text));
+                cell.Value = ParseConstant(text);
                 Changed(cell);
             }
             DisposeIdleTopics();
@@ -118,7 +118,7 @@ namespace ExcelDna.Integration.Internal
             ClearSpill(cell);
             Detach(cell);
             cell.Formula = null;
-            cell.Sheet.Write(cell, ToCellValue(value));
+            cell.Value = ToCellValue(value);
             Changed(cell);
             DisposeIdleTopics();
         }
@@ -169,7 +169,7 @@ namespace ExcelDna.Integration.Internal
                 if (blocked)
                 {
                     ClearSpill(cell);
-                    sheet.Write(cell, "#SPILL!");
+                    cell.Value = "#SPILL!";
                     Changed(cell);
                     return;
                 }
@@ -186,13 +186,13 @@ namespace ExcelDna.Integration.Internal
                             target.SpillParent = cell;
                             cell.Spilled.Add(target);
                         }
-                        sheet.Write(target, ToCellValue(array[r, c]));
+                        target.Value = ToCellValue(array[r, c]);
                     }
                 }
                 foreach (var stale in old.Where(o => !cell.Spilled.Contains(o)))
                 {
                     stale.SpillParent = null;
-                    sheet.Write(stale, null);
+                    stale.Value = null;
                 }
                 cell.SpillRows = rows;
                 cell.SpillColumns = columns;
@@ -202,7 +202,7 @@ namespace ExcelDna.Integration.Internal
             }
 
             ClearSpill(cell);
-            sheet.Write(cell, ToCellValue(result));
+            cell.Value = ToCellValue(result);
             Changed(cell);
         }
 
@@ -211,7 +211,7 @@ namespace ExcelDna.Integration.Internal
             foreach (var spilled in cell.Spilled)
             {
                 spilled.SpillParent = null;
-                cell.Sheet.Write(spilled, null);
+                spilled.Value = null;
                 Changed(spilled);
             }
             cell.Spilled.Clear();
@@ -362,9 +362,6 @@ namespace ExcelDna.Integration.Internal
             caller.Topics.Add(topic);
             return topic.Value;
         }
-
-        /// <summary>Number of live topics (observed streams with at least one cell).</summary>
-        public int TopicCount => _topics.Count;
 
         private void Detach(Cell cell)
         {
@@ -626,9 +623,11 @@ namespace ExcelDna.Integration.Internal
 
         public override bool TrySetMember(SetMemberBinder binder, object? value)
         {
-            _members[binder.Name] = value;
+            Set(binder.Name, value);
             return true;
         }
+
+        internal void Set(string name, object? value) => _members[name] = value;
 
         public override bool TryInvokeMember(InvokeMemberBinder binder, object?[]? args, out object? result)
         {
@@ -686,7 +685,6 @@ namespace ExcelDna.Integration.Internal
             ActiveSheet = Worksheets.Add();
         }
 
-        public string Name => "Book1";
         public Sheets Worksheets { get; }
         public Worksheet ActiveSheet { get; internal set; }
         internal ExcelSession Session => _session;
@@ -779,8 +777,6 @@ namespace ExcelDna.Integration.Internal
             return cell;
         }
 
-        internal void Write(Cell cell, object? value) => cell.Value = value;
-
         /// <summary>Moves the cells of the given columns at or below a row down by a number of rows.</summary>
         internal void ShiftDown(int row, int firstColumn, int lastColumn, int count)
         {
@@ -872,7 +868,6 @@ namespace ExcelDna.Integration.Internal
         public Counter Columns => new(ColumnCount);
         public Range EntireRow => new(Worksheet, Row, 1, RowCount, 16384);
         public object? ListObject => null;
-        public string Address => Worksheet.ColumnLetter(Column) + Row + (RowCount * ColumnCount > 1 ? ":" + Worksheet.ColumnLetter(Column + ColumnCount - 1) + (Row + RowCount - 1) : "");
 
         public object? Value
         {
@@ -903,8 +898,6 @@ namespace ExcelDna.Integration.Internal
             set => Session.Enter(First, value);
         }
 
-        public string Formula { get => Formula2; set => Formula2 = value; }
-
         /// <summary>The range a dynamic array formula in this cell spills into, or null.</summary>
         public Range? SpillingToRange => First.Formula != null && First.SpillRows > 0 ? new Range(Worksheet, Row, Column, First.SpillRows, First.SpillColumns) : null;
 
@@ -926,7 +919,7 @@ namespace ExcelDna.Integration.Internal
 
         private object? Remember(string name, object? value)
         {
-            FormatOf("Range").TrySetMember(new Setter(name), value);
+            FormatOf("Range").Set(name, value);
             return value;
         }
 
@@ -938,12 +931,6 @@ namespace ExcelDna.Integration.Internal
                 if (!Formats.TryGetValue(key, out var format)) Formats[key] = format = new Format();
                 return format;
             }
-        }
-
-        private sealed class Setter(string name) : SetMemberBinder(name, false)
-        {
-            public override DynamicMetaObject FallbackSetMember(DynamicMetaObject target, DynamicMetaObject value, DynamicMetaObject? errorSuggestion) =>
-                throw new NotSupportedException();
         }
 
         public sealed class Counter(int count)

@@ -47,21 +47,13 @@ app.Use(async (context, next) =>
 {
     var path = context.Request.Path.Value ?? string.Empty;
     bool open = path.StartsWith("/connect/") || path == "/api/account/refresh" || path == "/api/ops/strategy/heartbeat";
-    if (!open && Authorize(context) is null)
+    if (!open && state.UserOf(context) is null)
     {
         context.Response.StatusCode = StatusCodes.Status401Unauthorized;
         return;
     }
     await next();
 });
-
-SeedUser? Authorize(HttpContext context)
-{
-    string? token = context.Request.Headers.Authorization.ToString() is { Length: > 7 } header && header.StartsWith("Bearer ")
-        ? header[7..]
-        : context.Request.Query["access_token"];
-    lock (state) return token != null && state.Tokens.TryGetValue(token, out var user) ? user : null;
-}
 
 object IssueToken(SeedUser user)
 {
@@ -405,13 +397,7 @@ public sealed class OtsHub(OtsState state) : Hub
 {
     public override Task OnConnectedAsync()
     {
-        var context = Context.GetHttpContext()!;
-        var header = context.Request.Headers.Authorization.ToString();
-        string? token = header.StartsWith("Bearer ") ? header[7..] : context.Request.Query["access_token"];
-        lock (state)
-        {
-            if (token is null || !state.Tokens.ContainsKey(token)) Context.Abort();
-        }
+        if (state.UserOf(Context.GetHttpContext()!) is null) Context.Abort();
         return base.OnConnectedAsync();
     }
 

@@ -53,6 +53,14 @@ public sealed class OtsState
     private readonly Random _random = new(7);
     private readonly Dictionary<Guid, decimal> _anchors = [];
 
+    /// <summary>The user whose token a request carries (bearer header, or access_token as the hub sends it).</summary>
+    public SeedUser? UserOf(HttpContext context)
+    {
+        var header = context.Request.Headers.Authorization.ToString();
+        string? token = header.StartsWith("Bearer ") ? header[7..] : context.Request.Query["access_token"];
+        lock (this) return token != null && Tokens.TryGetValue(token, out var user) ? user : null;
+    }
+
     public static StrategyInstanceStatusDto StatusOf(StrategyInstanceDto instance) => new(
         Guid.Empty, Guid.Empty, Guid.Empty, instance.Id, instance.Name, instance.Status.ToString(),
         0, 0, 0m, instance.RealizedPnLAmount, 0m, null, null, DateTime.UtcNow, "STATUS", $"Instance is {instance.Status}.");
