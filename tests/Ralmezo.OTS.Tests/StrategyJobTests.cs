@@ -214,6 +214,14 @@ public sealed class StrategyJobTests(ExcelFixture excel) : ExcelJobTest(excel)
 
             Create(form, "Momentum Scalper", "Clr " + Guid.NewGuid().ToString("N")[..6]);
             Assert.True(WaitUntil(() => Status(form) == "CREATED"), Status(form));
+
+            // Creating refreshed the cache; another definition still loads, and Create still
+            // validates the name first.
+            Choose(form, "Ralmezo Arbitrage");
+            Click(form, "btnClear");
+            OnForm(form, () => Field<TextBox>(form, "txtInstanceName").Text = string.Empty);
+            Click(form, "btnCreate");
+            Assert.Equal("Validation Error: Please inform a name for this instance.", Message(form));
         }
         finally
         {
@@ -286,6 +294,14 @@ public sealed class StrategyJobTests(ExcelFixture excel) : ExcelJobTest(excel)
             OnForm(form, () => pairs.Items[1].Selected = true);
             Assert.True(WaitUntil(() => OnForm(form, () => (string)Find<ComboBox>(form, "cmbBaseCurrency").SelectedItem) == "USDT"));
             Assert.Equal(12.5m, OnForm(form, () => Field<List<NumericUpDown>>(form, "_dynamicNumericInputs")[0].Value));
+            Assert.Equal("USDTBRL", OnForm(form, () => (string)Find<ComboBox>(form, "cmbTicker").SelectedItem));
+
+            // A modify of one variable keeps the pair's symbol.
+            ListViewItem Leg(string baseCurrency) => pairs.Items.Cast<ListViewItem>().First(i => i.SubItems[2].Text == baseCurrency);
+            OnForm(form, () => Field<List<NumericUpDown>>(form, "_dynamicNumericInputs")[0].Value = 12.51m);
+            Click(form, "btnModifyPair");
+            Assert.True(WaitUntil(() => OnForm(form, () => Leg("USDT").SubItems[5].Text).StartsWith("12.51")), Feedback());
+            Assert.Equal("USDTBRL", OnForm(form, () => Leg("USDT").SubItems[8].Text));
 
             OnForm(form, () => pairs.SelectedItems.Clear());
             Click(form, "btnClearPair");
@@ -311,13 +327,13 @@ public sealed class StrategyJobTests(ExcelFixture excel) : ExcelJobTest(excel)
             Click(form, "btnAddPair");
             Assert.True(WaitUntil(() => Rows().Contains("BTC/USDT StandardPricePurifier BINANCE")), Feedback());
 
-            OnForm(form, () => pairs.Items.Cast<ListViewItem>().First(i => i.SubItems[2].Text == "BTC").Selected = true);
+            OnForm(form, () => Leg("BTC").Selected = true);
             Select("cmbPurifierType", "WDOPricePurifier");
             Assert.True(WaitUntil(() => OnForm(form, () => Find<Button>(form, "btnModifyPair").Enabled)), Feedback());
             Click(form, "btnModifyPair");
             Assert.True(WaitUntil(() => Rows().Contains("BTC/USDT WDOPricePurifier BINANCE")), Feedback());
 
-            OnForm(form, () => pairs.Items.Cast<ListViewItem>().First(i => i.SubItems[2].Text == "BTC").Selected = true);
+            OnForm(form, () => Leg("BTC").Selected = true);
             Assert.True(WaitUntil(() => OnForm(form, () => Find<Button>(form, "btnDeletePair").Enabled)), Feedback());
             ClickLater(form, "btnDeletePair");
             Answer(DialogResult.Yes);

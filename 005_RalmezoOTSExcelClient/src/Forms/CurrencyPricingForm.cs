@@ -1073,8 +1073,15 @@ public class CurrencyPricingForm : OtsBaseForm
         cmbVenue.Size = new Size(130, 94);
         cmbVenue.TabIndex = 3;
         cmbVenue.SelectedIndexChanged += OnInputsChanged;
-        // ItemCheck fires before the check changes, so the lists are rebuilt once it has.
-        cmbVenue.ItemCheck += (s, e) => BeginInvoke(new Action(UpdateAssetDropdowns));
+        // ItemCheck fires before the check changes, so the lists are rebuilt once it has, keeping
+        // the chosen contract or ticker where the rebuilt lists still offer it.
+        cmbVenue.ItemCheck += (s, e) => BeginInvoke(new Action(() =>
+        {
+            object contract = cmbContract.SelectedItem, ticker = cmbTicker.SelectedItem;
+            UpdateAssetDropdowns();
+            if (contract != null) cmbContract.SelectedItem = contract;
+            if (ticker != null) cmbTicker.SelectedItem = ticker;
+        }));
 
         cmbContract.DropDownStyle = ComboBoxStyle.DropDownList;
         cmbContract.Location = new Point(285, 170);

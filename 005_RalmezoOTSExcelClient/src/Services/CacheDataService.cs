@@ -287,7 +287,7 @@ public sealed class CacheDataService(
     private void UpdatePortfolioCache(List<PortfolioDto> data)
     {
         // Siempre limpiar al inicio
-        _portfolios.Clear();
+        _portfolios = [];
         _portfolioIdCache.Clear();
         _portfolioNameCache.Clear();
 
@@ -297,8 +297,7 @@ public sealed class CacheDataService(
             return;
 
         // The list is replaced rather than refilled, so references handed out earlier by
-        // GetAllPortfolios keep the old contents; the Clear above, however, empties the previous
-        // list in place.
+        // GetAllPortfolios, such as a bound portfolio combo, keep the old contents.
         _portfolios = [.. data];
 
         for (int i = 0; i < count; i++)
@@ -313,7 +312,7 @@ public sealed class CacheDataService(
     }
     private void UpdateStrategyDefinitionCache(List<StrategyDefinitionDto> data)
     {
-        _strategyDefinitions.Clear();
+        _strategyDefinitions = [];
 
         if (data.Count == 0)
             return;
