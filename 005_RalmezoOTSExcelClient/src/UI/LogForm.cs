@@ -5,8 +5,8 @@ using Ralmezo.OTS.Excel.Client.Services;
 namespace Ralmezo.OTS.Excel.Client.UI;
 
 /// <summary>
-/// The session's diagnostic entries, newest last; entries logged while the window is open are
-/// appended as they come, on the window's own thread.
+/// The session's diagnostic entries, newest first; entries logged while the window is open are
+/// added as they come, on the window's own thread.
 /// </summary>
 public sealed class LogForm : OtsBaseForm
 {
@@ -51,7 +51,9 @@ public sealed class LogForm : OtsBaseForm
                 _ => Color.Black
             }
         };
-        lstEntries.Items.Add(item);
-        item.EnsureVisible();
+        // Newest first, so a new entry shows without scrolling: Mono scrolls a list by copying its
+        // window and waiting for an X event that another window's thread may take, which hangs
+        // every window.
+        lstEntries.Items.Insert(0, item);
     }
 }
