@@ -68,12 +68,14 @@ public sealed class Host : IRibbonUI
                 switch (verb.ToLowerInvariant())
                 {
                     case "ribbon": Session.Output(DescribeRibbon()); break;
-                    case "press": Callback(Control(rest).Attribute("onAction")!.Value, new RibbonControl(rest)); break;
+                    case "press":
+                        if (Enabled(rest)) Callback(Control(rest).Attribute("onAction")!.Value, new RibbonControl(rest));
+                        break;
                     case "select":
                         var args = rest.Split(' ');
                         var items = Control(args[0]).Elements().Where(e => e.Name.LocalName == "item").ToList();
                         int index = int.Parse(args[1]);
-                        Callback(Control(args[0]).Attribute("onAction")!.Value, new RibbonControl(args[0]), items[index].Attribute("id")!.Value, index);
+                        if (Enabled(args[0])) Callback(Control(args[0]).Attribute("onAction")!.Value, new RibbonControl(args[0]), items[index].Attribute("id")!.Value, index);
                         break;
                     case "goto": Goto(rest); break;
                     case "sheet": Session.Output(Session.Describe(Session.Application.ActiveSheet).TrimEnd()); break;
@@ -124,15 +126,24 @@ public sealed class Host : IRibbonUI
     private XElement Control(string id) => Controls().FirstOrDefault(e => e.Attribute("id")!.Value == id)
         ?? throw new ArgumentException($"No ribbon control '{id}'.");
 
+    /// <summary>A control's property from its get callback, else its attribute, else the fallback.</summary>
+    private string Get(XElement element, string name, string fallback) => element.Attribute("get" + name) is { } callback
+        ? Convert.ToString(Callback(callback.Value, new RibbonControl(element.Attribute("id")!.Value)))!
+        : element.Attribute(name.ToLowerInvariant())?.Value ?? fallback;
+
+    /// <summary>Excel runs no action of a disabled control; the command says so and calls nothing.</summary>
+    private bool Enabled(string id)
+    {
+        if (bool.Parse(Get(Control(id), "Enabled", "True"))) return true;
+        Session.Output($"{id} is disabled");
+        return false;
+    }
+
     private string State(XElement element)
     {
         var id = element.Attribute("id")!.Value;
-        var control = new RibbonControl(id);
-        string Get(string name, string fallback) => element.Attribute("get" + name) is { } callback
-            ? Convert.ToString(Callback(callback.Value, control))!
-            : element.Attribute(name.ToLowerInvariant())?.Value ?? fallback;
-        var text = $"{id}: label=\"{Get("Label", "")}\" enabled={Get("Enabled", "True")} visible={Get("Visible", "True")}";
-        return element.Attribute("getSelectedItemIndex") is { } selected ? text + $" selected={Callback(selected.Value, control)}" : text;
+        var text = $"{id}: label=\"{Get(element, "Label", "")}\" enabled={Get(element, "Enabled", "True")} visible={Get(element, "Visible", "True")}";
+        return element.Attribute("getSelectedItemIndex") is { } selected ? text + $" selected={Callback(selected.Value, new RibbonControl(id))}" : text;
     }
 
     /// <summary>Re-reads every control's callbacks, as Excel does when the ribbon is invalidated.</summary>

@@ -102,19 +102,20 @@ public sealed class SessionJobTests(ExcelFixture excel) : ExcelJobTest(excel)
     [Fact]
     public async Task SwitchingEnvironmentMovesTheSessionToItsHost()
     {
+        // The environment changes only while logged out, as the ribbon allows.
         LogIn();
+        Assert.Contains("envCombo is disabled", Run("select envCombo 1"));
+        LogOut();
         var declined = RunAsync("select envCombo 2");
         Answer(DialogResult.No);
         await declined;
         Assert.Equal("Mocked", OtsConfiguration.Current.Name);
-        Assert.True(AuthService.IsAuthenticated);
 
         try
         {
             var switching = RunAsync("select envCombo 1");
             Answer(DialogResult.Yes);
             await switching;
-            Assert.False(AuthService.IsAuthenticated);
             Assert.Equal("Sandbox", OtsConfiguration.Current.Name);
             var client = (System.Net.Http.HttpClient)NonPublic(OtsContainer.GetRequiredService<CacheDataService>(), "OtsHttpClient")!;
             Assert.Equal(5102, client.BaseAddress!.Port);
@@ -126,6 +127,7 @@ public sealed class SessionJobTests(ExcelFixture excel) : ExcelJobTest(excel)
         }
         finally
         {
+            LogOut();
             var back = RunAsync("select envCombo 0");
             Answer(DialogResult.Yes);
             await back;
