@@ -134,13 +134,11 @@ namespace ExcelDna.Integration.CustomUI
     public interface IRibbonControl
     {
         string Id { get; }
-        string Tag { get; }
     }
 
     public interface IRibbonUI
     {
         void Invalidate();
-        void InvalidateControl(string controlId);
     }
 
     public class ExcelRibbon

@@ -661,16 +661,6 @@ namespace ExcelDna.Integration.Internal
 
         /// <summary>Formulas are calculated as they are entered and as their inputs change.</summary>
         public void Calculate() { }
-
-        public Range? Intersect(Range first, Range second)
-        {
-            int top = Math.Max(first.Row, second.Row), left = Math.Max(first.Column, second.Column);
-            int bottom = Math.Min(first.Row + first.RowCount, second.Row + second.RowCount) - 1;
-            int right = Math.Min(first.Column + first.ColumnCount, second.Column + second.ColumnCount) - 1;
-            return first.Worksheet == second.Worksheet && top <= bottom && left <= right
-                ? new Range(first.Worksheet, top, left, bottom - top + 1, right - left + 1)
-                : null;
-        }
     }
 
     public sealed class Workbook
@@ -697,8 +687,6 @@ namespace ExcelDna.Integration.Internal
     public sealed class Sheets(Workbook workbook) : IEnumerable<Worksheet>
     {
         internal readonly List<Worksheet> List = new();
-
-        public int Count => List.Count;
 
         /// <summary>By name (throws when missing), by 1-based index or by sheet id.</summary>
         public Worksheet this[object key] => key switch
@@ -739,7 +727,6 @@ namespace ExcelDna.Integration.Internal
         public Workbook Workbook { get; }
         public IntPtr Id { get; }
         public string Name { get; set; }
-        public int Index => Workbook.Worksheets.List.IndexOf(this) + 1;
         public CellIndexer Cells { get; }
         public RangeIndexer Range { get; }
         public ColumnIndexer Columns { get; }
@@ -866,7 +853,6 @@ namespace ExcelDna.Integration.Internal
 
         public Counter Rows => new(RowCount);
         public Counter Columns => new(ColumnCount);
-        public Range EntireRow => new(Worksheet, Row, 1, RowCount, 16384);
         public object? ListObject => null;
 
         public object? Value

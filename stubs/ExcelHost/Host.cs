@@ -117,8 +117,6 @@ public sealed class Host : IRibbonUI
 
     public void Invalidate() => Refresh();
 
-    public void InvalidateControl(string controlId) => Refresh();
-
     private IEnumerable<XElement> Controls() =>
         _ribbonXml?.Descendants().Where(e => e.Attribute("id") != null && e.Name.LocalName is "button" or "dropDown" or "toggleButton" or "checkBox")
         ?? Enumerable.Empty<XElement>();
@@ -180,6 +178,5 @@ public sealed class Host : IRibbonUI
     private sealed class RibbonControl(string id) : IRibbonControl
     {
         public string Id { get; } = id;
-        public string Tag => string.Empty;
     }
 }

@@ -179,7 +179,7 @@ app.MapPost("/api/ops/market-data/subscribe", (SubscriptionRequest request) =>
         {
             return Results.Json(new[] { new SubscriptionResponse(Guid.Empty, Guid.Empty, Guid.Empty, request.CorrelationId, Guid.Empty, request.SubscriptionRequestId, false, "Symbol not listed on venue.", nameof(SymbolNotFoundException)) });
         }
-        var subscription = new Subscription(Guid.NewGuid(), request.SubscriptionRequestId, request.CorrelationId, request.VenueId, request.SymbolId, request.Streams, Math.Max(1, request.OrderBookDepth ?? 1));
+        var subscription = new Subscription(Guid.NewGuid(), request.VenueId, request.SymbolId, request.Streams, Math.Max(1, request.OrderBookDepth ?? 1));
         state.Subscriptions[subscription.Id] = subscription;
         Console.WriteLine($"  subscribed {subscription.Id} ({request.Streams}, depth {subscription.Depth})");
         return Results.Json(new[] { new SubscriptionResponse(Guid.Empty, Guid.Empty, Guid.Empty, request.CorrelationId, subscription.Id, request.SubscriptionRequestId, true) });
@@ -284,7 +284,6 @@ async Task<IResult> Transition(Guid id, long correlationId, string action, Strat
 
 app.MapPost("/api/ops/strategy/start", (StartStrategyInstanceCommand c, IHubContext<OtsHub> hub) => Transition(c.StrategyInstanceId, c.Meta.CorrelationId, "start", StrategyInstanceStatus.Started, hub, initialization: true));
 app.MapPost("/api/ops/strategy/pause", (PauseStrategyInstanceCommand c, IHubContext<OtsHub> hub) => Transition(c.StrategyInstanceId, c.Meta.CorrelationId, "pause", StrategyInstanceStatus.Paused, hub));
-app.MapPost("/api/ops/strategy/restart", (RestartStrategyInstanceCommand c, IHubContext<OtsHub> hub) => Transition(c.StrategyInstanceId, c.Meta.CorrelationId, "restart", StrategyInstanceStatus.Started, hub));
 app.MapPost("/api/ops/strategy/stop", (StopStrategyInstanceCommand c, IHubContext<OtsHub> hub) => Transition(c.StrategyInstanceId, c.Meta.CorrelationId, "stop", StrategyInstanceStatus.Stopped, hub));
 app.MapPost("/api/ops/strategy/panic", (PanicStrategyInstanceCommand c, IHubContext<OtsHub> hub) => Transition(c.StrategyInstanceId, c.Meta.CorrelationId, "panic", StrategyInstanceStatus.Stopped, hub));
 

@@ -11,7 +11,7 @@ using Ralmezo.OTS.Common.Enums.Strategy;
 
 namespace Ralmezo.OTS.Stubs.OtsServer;
 
-public sealed record SeedUser(string UserName, string Password, Guid TraderId);
+public sealed record SeedUser(string UserName, string Password);
 
 public sealed class Seed
 {
@@ -27,7 +27,7 @@ public sealed class Seed
     public HedgeExposureDto? Hedge { get; set; }
 }
 
-public sealed record Subscription(Guid Id, Guid RequestId, long CorrelationId, Guid VenueId, Guid SymbolId, MarketDataStream Streams, int Depth);
+public sealed record Subscription(Guid Id, Guid VenueId, Guid SymbolId, MarketDataStream Streams, int Depth);
 
 /// <summary>
 /// Everything the backend knows. Callers lock on the instance while they read or change it.

@@ -7,11 +7,7 @@ namespace System.Windows.Forms
 {
     public enum HighDpiMode
     {
-        DpiUnaware,
-        SystemAware,
-        PerMonitor,
-        PerMonitorV2,
-        DpiUnawareGdiScaled
+        SystemAware
     }
 
     public static class HighDpiModeExtensions
@@ -28,13 +24,14 @@ namespace System.Net.Http
 {
     public static class HttpRequestExceptionExtensions
     {
-        private static readonly Regex StatusPattern = new(@"\b([1-5]\d\d)\b");
+        private static readonly Regex StatusPattern = new(@"^Response status code does not indicate success: (\d{3}) ");
 
         extension(HttpRequestException exception)
         {
             /// <summary>
             /// The response status that failed the request, read from the message that
-            /// EnsureSuccessStatusCode writes on .NET Framework; null when no response came.
+            /// EnsureSuccessStatusCode writes on .NET Framework; null for any other exception, as
+            /// .NET leaves it when no status was given.
             /// </summary>
             public HttpStatusCode? StatusCode
             {

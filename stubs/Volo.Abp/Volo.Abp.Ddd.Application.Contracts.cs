@@ -7,26 +7,9 @@ namespace Volo.Abp.Application.Dtos
         public TKey Id { get; set; } = default!;
     }
 
-    public class PagedResultDto<T>
-    {
-        public PagedResultDto() { }
+    public class PagedResultDto<T>;
 
-        public PagedResultDto(long totalCount, IReadOnlyList<T> items)
-        {
-            TotalCount = totalCount;
-            Items = items;
-        }
-
-        public long TotalCount { get; set; }
-        public IReadOnlyList<T> Items { get; set; } = new List<T>();
-    }
-
-    public class PagedAndSortedResultRequestDto
-    {
-        public int SkipCount { get; set; }
-        public int MaxResultCount { get; set; } = 10;
-        public string? Sorting { get; set; }
-    }
+    public class PagedAndSortedResultRequestDto;
 }
 
 namespace Volo.Abp.Application.Services

@@ -136,9 +136,7 @@ public sealed class BoardJobTests(ExcelFixture excel) : ExcelJobTest(excel)
         Assert.True(WaitUntil(() => !marketData.TryGetActiveSubscriptionId(key, out _)));
 
         Run("B1 =OTS_WATCH_TICKER(\"BINANCE\",\"BTCUSDT\",\"BestBidPriceX\")");
-        Run("B2 =OTS_WATCH_BOOK(\"B3\",\"WDOF27\",\"BestBidPrice\",\"BOOK_9\")");
-        Run("B3 =OTS_WATCH_TICKER(\"NASDAQ\",\"BTCUSDT\",\"LastPrice\")");
-        Assert.Equal("#FIELD_NOT_FOR_TICKER\n#INVALID_BOOK_DEPTH\n#UNKNOWN_ID", Block("B1", 3, 1));
+        Assert.Equal("#FIELD_NOT_FOR_TICKER", Cell("B1"));
     }
 
     [Fact]

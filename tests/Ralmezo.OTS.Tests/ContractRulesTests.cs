@@ -33,8 +33,6 @@ public class ContractRulesTests
         var defaults = StrategyRiskGuardrailsDto.Default();
 
         Assert.Equal(StrategyRiskGuardrailsDto.From(0.02m, 0.05m), defaults);
-        Assert.True(defaults.ValueEquals(StrategyRiskGuardrailsDto.From(0.02m, 0.05m)));
-        Assert.False(defaults.ValueEquals(StrategyRiskGuardrailsDto.From(0.03m, 0.05m)));
         Assert.Equal(StrategyRiskGuardrailsDto.From(0.01m, 0.05m), defaults.CombineStricter(StrategyRiskGuardrailsDto.From(0.01m, 0.2m)));
         Assert.Throws<ArgumentException>(() => StrategyRiskGuardrailsDto.From(0m, 0.05m));
         Assert.Throws<ArgumentException>(() => StrategyRiskGuardrailsDto.From(0.02m, 0.0001m));

@@ -18,9 +18,22 @@ public sealed class ExcelFixture : IDisposable
     {
         var addIn = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Ralmezo.OTS.Excel.Client.dll");
         Host = new global::ExcelHost.Host(addIn, line => { lock (_output) _output.Add(line); });
+
+        // The ribbon as the start leaves it, once the heartbeat monitor that onLoad started has
+        // answered (it polls every 15 seconds), or after 25 seconds.
+        var deadline = DateTime.UtcNow.AddSeconds(25);
+        do
+        {
+            Thread.Sleep(100);
+            Host.Execute("ribbon");
+            RibbonAtStart = TakeOutput();
+        }
+        while (!RibbonAtStart.Contains("btnStatusGreen: label=\"Running\" enabled=True visible=True") && DateTime.UtcNow < deadline);
     }
 
     public global::ExcelHost.Host Host { get; }
+
+    public string RibbonAtStart { get; } = string.Empty;
 
     public string TakeOutput()
     {

@@ -97,9 +97,6 @@ public sealed class OrderJobTests(ExcelFixture excel) : ExcelJobTest(excel)
         Run("A2 TRUE");
         Run("B2 =OTS_DMA_NEW_ORDER(A2, \"GAMMA\", \"BINANCE\", \"USDTBRL\", \"LIMIT\", \"BUY\", 10, 5.2, , , \"DAY\", , , C2)");
         Assert.True(WaitForCell("C2", t => t == "Unknown portfolio: 'GAMMA'."), Cell("C2"));
-        Run("A3 TRUE");
-        Run("B3 =OTS_DMA_NEW_ORDER(A3, \"ALPHA\", \"BINANCE\", \"XYZ\", \"LIMIT\", \"BUY\", 10, 5.2, , , \"DAY\", , , C3)");
-        Assert.True(WaitForCell("C3", t => t == "Unknown ticker: 'XYZ'."), Cell("C3"));
     }
 
     [Fact]

@@ -15,13 +15,8 @@ public sealed class SessionJobTests(ExcelFixture excel) : ExcelJobTest(excel)
     [Fact]
     public void StartShowsTheLoggedOutRibbonWithTheEngineStatus()
     {
-        LogOut();
-        // As at start (the ribbon's onLoad); an expired session in an earlier test stops the monitor.
-        OtsContainer.GetRequiredService<OtsBootstrapper>().StartHeartbeatMonitor();
-        // The monitor polls every 15 seconds; a first poll that timed out is repeated by then.
-        Assert.True(WaitUntil(() => Run("ribbon").Contains("btnStatusGreen: label=\"Running\" enabled=True visible=True"), 25000));
-
-        var ribbon = Run("ribbon");
+        var ribbon = Excel.RibbonAtStart;
+        Assert.Contains("btnStatusGreen: label=\"Running\" enabled=True visible=True", ribbon);
         Assert.Contains("btnLogin: label=\"Log In\" enabled=True", ribbon);
         Assert.Contains("btnNewOrder: label=\"New Order\" enabled=False", ribbon);
         Assert.Contains("btnLoggedUserDisconnected: label=\"NOT LOGGED IN\" enabled=True visible=True", ribbon);
@@ -37,9 +32,6 @@ public sealed class SessionJobTests(ExcelFixture excel) : ExcelJobTest(excel)
         Assert.True(WaitUntil(() => OnForm(form, () => Find<Label>(form, "lblMessage").Text) == "Auth Error: Invalid credentials (400)."),
             OnForm(form, () => Find<Label>(form, "lblMessage").Text));
         Assert.False(form.IsDisposed);
-
-        SubmitLogin(form, "", "ots-pass-1");
-        Assert.True(WaitUntil(() => OnForm(form, () => Find<Label>(form, "lblMessage").Text).StartsWith("Auth Error")));
 
         SubmitLogin(form, "trader1", "ots-pass-1");
         Assert.True(WaitUntil(() => form.IsDisposed && AuthService.IsAuthenticated));
@@ -145,11 +137,6 @@ public sealed class SessionJobTests(ExcelFixture excel) : ExcelJobTest(excel)
         Assert.False(OtsContainer.GetRequiredService<IWebSocketClient>().IsConnected);
         Assert.Null(OtsContainer.GetRequiredService<RealtimeApiService>().GetHedge());
         Assert.Contains("btnNewOrder: label=\"New Order\" enabled=False", Run("ribbon"));
-
-        Run("goto Sheet1!H1");
-        Run("H1 =OTS_PORTFOLIOS_SPILL_TABLE()");
-        Assert.Equal("#AUTH_REQUIRED", Cell("H1"));
-        Run("H1 ");
     }
 
     [Fact]

@@ -1,13 +1,7 @@
-using System;
-using System.Collections.Generic;
-using Ralmezo.OTS.Common.Enums.MarketData;
-
 namespace Ralmezo.OTS.Application.Contracts.MarketData;
 
 /// <summary>
-/// The market data streams a strategy instance needs, per leg; answered by
+/// The aggregated market data request of a strategy instance, answered by
 /// <see cref="AggregatedMarketDataSubscriptionResult"/>.
 /// </summary>
-public sealed record AggregatedMarketDataSubscriptionRequest(
-    Guid StrategyInstanceId,
-    IReadOnlyDictionary<string, IReadOnlyCollection<MarketDataStream>> LegStreams);
+public sealed record AggregatedMarketDataSubscriptionRequest;

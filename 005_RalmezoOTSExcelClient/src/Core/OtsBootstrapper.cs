@@ -201,27 +201,27 @@ public class OtsBootstrapper()
 
 				// Each service gets a new client on the new host: a client that has already sent a
 				// request refuses a BaseAddress change.
-				if(httpClientProp.GetValue(cacheSvc) is System.Net.Http.HttpClient cacheHostClient)
+				if(httpClientProp.GetValue(cacheSvc) is System.Net.Http.HttpClient)
 				{
 					httpClientProp.SetValue(cacheSvc, new System.Net.Http.HttpClient { BaseAddress = newHostUri });
 				}
 
-				if(httpClientProp.GetValue(authSvc) is System.Net.Http.HttpClient authHostClient)
+				if(httpClientProp.GetValue(authSvc) is System.Net.Http.HttpClient)
 				{
 					httpClientProp.SetValue(authSvc, new System.Net.Http.HttpClient { BaseAddress = newHostUri });
 				}
 
-				if(httpClientProp.GetValue(ordSvc) is System.Net.Http.HttpClient ordHostClient)
+				if(httpClientProp.GetValue(ordSvc) is System.Net.Http.HttpClient)
 				{
 					httpClientProp.SetValue(ordSvc, new System.Net.Http.HttpClient { BaseAddress = newHostUri });
 				}
 
-				if(httpClientProp.GetValue(strgSvc) is System.Net.Http.HttpClient strgHostClient)
+				if(httpClientProp.GetValue(strgSvc) is System.Net.Http.HttpClient)
 				{
 					httpClientProp.SetValue(strgSvc, new System.Net.Http.HttpClient { BaseAddress = newHostUri });
 				}
 
-				if(httpClientProp.GetValue(marketSvc) is System.Net.Http.HttpClient marketHostClient)
+				if(httpClientProp.GetValue(marketSvc) is System.Net.Http.HttpClient)
 				{
 					httpClientProp.SetValue(marketSvc, new System.Net.Http.HttpClient { BaseAddress = newHostUri });
 				}

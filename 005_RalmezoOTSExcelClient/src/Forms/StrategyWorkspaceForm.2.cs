@@ -235,13 +235,13 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
         }
         else if (isReady)
         {
-            // Ready State (enable Pause/Stop/Update buttons)
+            // Started State (enable Pause/Stop/Update buttons)
             btnClear.Enabled = true;
             btnDefaults.Enabled = true;
             btnCreate.Enabled = false;
             btnLifecycleStart.Enabled = false;
             btnLifecyclePause.Enabled = true;
-            // Stop is disabled for the hedge in both Ready and Paused states. A hedge instance
+            // Stop is disabled for the hedge in both Started and Paused states. A hedge instance
             // leaves these states only through Pause or Start.
             btnLifecycleStop.Enabled = !isHedgeDefinition; // Hedge cannot be stopped mid-session
             btnUpdate.Enabled = true;                      // Live Parameter Adjustment Channel open

@@ -272,7 +272,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
                 if (stream == MarketDataStream.None)
                     continue;
 
-                // Every stream except None is listed, and only Book and Trade start checked. The
+                // Every stream except None is listed, and only OrderBook and Trade start checked. The
                 // leg's stored MarketDataStream is not consulted.
                 bool isDefaultSelected = stream == MarketDataStream.OrderBook || stream == MarketDataStream.Trade;
                 streamCbl.Items.Add(stream, isDefaultSelected);

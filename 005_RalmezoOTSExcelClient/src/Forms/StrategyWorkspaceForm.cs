@@ -489,7 +489,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
                     // Enter monitoring deployment state while awaiting backend loop approval
                     ApplyFormState(StrategyInstanceStatus.Loading);
                     // Written after ApplyFormState so this interim text replaces whatever that
-                    // call set for Starting, until the refresh timer reports the real status.
+                    // call set for Loading, until the refresh timer reports the real status.
                     lblStatusValue.Text = "WAITING SYNC...";
                     lblStatusValue.ForeColor = System.Drawing.Color.DarkOrange;
                 }

@@ -121,7 +121,7 @@ internal sealed class StrategyService(HttpClient httpClient) : ServiceBase(httpC
     public Task<StrategyOperationResult?> PauseAsync(PauseStrategyInstanceCommand cmd, CancellationToken ct = default)
         => PostCommandAsync<StrategyOperationResult>("pause", cmd, cmd.Meta.CorrelationId, ct);
 
-    public Task<StrategyOperationResult?> RestartAsync(RestartStrategyInstanceCommand cmd, CancellationToken ct = default)
+    public Task<StrategyOperationResult?> RestartAsync(RestartStrategyInstanceCommand cmd, CancellationToken ct)
         => PostCommandAsync<StrategyOperationResult>("restart", cmd, cmd.Meta.CorrelationId, ct);
 
     public Task<StrategyOperationResult?> StopAsync(StopStrategyInstanceCommand cmd, CancellationToken ct = default)

@@ -1,11 +1,12 @@
 namespace Ralmezo.OTS.Excel.Client.UI;
 
 /// <summary>
-/// The add-in's modal message box: the text, and one button per answer the buttons value allows.
+/// The add-in's modal message box: the text, and Yes and No buttons, the one button set its
+/// callers pass.
 /// </summary>
 public sealed class OtsMessageBox : Form
 {
-    private OtsMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+    private OtsMessageBox(string text, string caption, MessageBoxIcon icon)
     {
         Text = caption;
         Font = new Font("Segoe UI", 9F);
@@ -24,15 +25,7 @@ public sealed class OtsMessageBox : Form
         message.Size = TextRenderer.MeasureText(message.Text, Font, new Size(460, 0), TextFormatFlags.WordBreak) + new Size(8, 8);
         Controls.Add(message);
 
-        DialogResult[] results = buttons switch
-        {
-            MessageBoxButtons.OKCancel => [DialogResult.OK, DialogResult.Cancel],
-            MessageBoxButtons.YesNo => [DialogResult.Yes, DialogResult.No],
-            MessageBoxButtons.YesNoCancel => [DialogResult.Yes, DialogResult.No, DialogResult.Cancel],
-            MessageBoxButtons.RetryCancel => [DialogResult.Retry, DialogResult.Cancel],
-            MessageBoxButtons.AbortRetryIgnore => [DialogResult.Abort, DialogResult.Retry, DialogResult.Ignore],
-            _ => [DialogResult.OK]
-        };
+        DialogResult[] results = [DialogResult.Yes, DialogResult.No];
 
         var textSize = message.Size;
         int width = Math.Max(textSize.Width + 32, results.Length * 88 + 24);
@@ -49,7 +42,7 @@ public sealed class OtsMessageBox : Form
             };
             Controls.Add(button);
             if (i == 0) AcceptButton = button;
-            if (results[i] is DialogResult.Cancel or DialogResult.No) CancelButton = button;
+            if (results[i] == DialogResult.No) CancelButton = button;
         }
         ClientSize = new Size(width, top + 44);
     }
@@ -61,7 +54,7 @@ public sealed class OtsMessageBox : Form
         var callerContext = SynchronizationContext.Current;
         try
         {
-            using var box = new OtsMessageBox(text, caption, buttons, icon);
+            using var box = new OtsMessageBox(text, caption, icon);
             return box.ShowDialog();
         }
         finally

@@ -13,11 +13,11 @@ public abstract record RealtimeApiDtoBase(
     Guid UserId,
     Guid TraderId)
 {
+    protected RealtimeApiDtoBase() : this(Guid.Empty, Guid.Empty, Guid.Empty) { }
+
     /// <summary>
     /// Set in UTC at construction and copied unchanged by with-expressions, so every derived DTO
     /// carries its creation time rather than the time it was sent.
     /// </summary>
-    protected RealtimeApiDtoBase() : this(Guid.Empty, Guid.Empty, Guid.Empty) { }
-
     public DateTime Timestamp { get; private init; } = DateTime.UtcNow;
 }

@@ -1,4 +1,3 @@
-
 namespace Ralmezo.OTS.Application.Contracts.RealtimeApi.DTO;
 
 /// <summary>
