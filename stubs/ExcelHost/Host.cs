@@ -69,13 +69,15 @@ public sealed class Host : IRibbonUI
                 {
                     case "ribbon": Session.Output(DescribeRibbon()); break;
                     case "press":
-                        if (Enabled(rest)) Callback(Control(rest).Attribute("onAction")!.Value, new RibbonControl(rest));
+                        var button = Control(rest);
+                        if (Enabled(button)) Callback(button.Attribute("onAction")!.Value, new RibbonControl(rest));
                         break;
                     case "select":
                         var args = rest.Split(' ');
-                        var items = Control(args[0]).Elements().Where(e => e.Name.LocalName == "item").ToList();
+                        var dropDown = Control(args[0]);
+                        var items = dropDown.Elements().Where(e => e.Name.LocalName == "item").ToList();
                         int index = int.Parse(args[1]);
-                        if (Enabled(args[0])) Callback(Control(args[0]).Attribute("onAction")!.Value, new RibbonControl(args[0]), items[index].Attribute("id")!.Value, index);
+                        if (Enabled(dropDown)) Callback(dropDown.Attribute("onAction")!.Value, new RibbonControl(args[0]), items[index].Attribute("id")!.Value, index);
                         break;
                     case "goto": Goto(rest); break;
                     case "sheet": Session.Output(Session.Describe(Session.Application.ActiveSheet).TrimEnd()); break;
@@ -130,10 +132,10 @@ public sealed class Host : IRibbonUI
         : element.Attribute(name.ToLowerInvariant())?.Value ?? fallback;
 
     /// <summary>Excel runs no action of a disabled control; the command says so and calls nothing.</summary>
-    private bool Enabled(string id)
+    private bool Enabled(XElement control)
     {
-        if (bool.Parse(Get(Control(id), "Enabled", "True"))) return true;
-        Session.Output($"{id} is disabled");
+        if (bool.Parse(Get(control, "Enabled", "True"))) return true;
+        Session.Output($"{control.Attribute("id")!.Value} is disabled");
         return false;
     }
 

@@ -21,19 +21,19 @@ public sealed class ExcelFixture : IDisposable
 
         // The ribbon as the start leaves it, once the heartbeat monitor that onLoad started has
         // answered (it polls every 15 seconds), or after 25 seconds.
-        var deadline = DateTime.UtcNow.AddSeconds(25);
-        do
+        string ribbon = string.Empty;
+        ExcelJobTest.WaitUntil(() =>
         {
-            Thread.Sleep(100);
             Host.Execute("ribbon");
-            RibbonAtStart = TakeOutput();
-        }
-        while (!RibbonAtStart.Contains("btnStatusGreen: label=\"Running\" enabled=True visible=True") && DateTime.UtcNow < deadline);
+            ribbon = TakeOutput();
+            return ribbon.Contains("btnStatusGreen: label=\"Running\" enabled=True visible=True");
+        }, 25000);
+        RibbonAtStart = ribbon;
     }
 
     public global::ExcelHost.Host Host { get; }
 
-    public string RibbonAtStart { get; } = string.Empty;
+    public string RibbonAtStart { get; }
 
     public string TakeOutput()
     {
@@ -68,7 +68,7 @@ public abstract class ExcelJobTest(ExcelFixture excel)
     /// <summary>For commands that open a modal window on Excel's thread: runs them in the background.</summary>
     protected Task RunAsync(string command) => Task.Run(() => Excel.Host.Execute(command));
 
-    protected static bool WaitUntil(Func<bool> condition, int milliseconds = 15000)
+    internal static bool WaitUntil(Func<bool> condition, int milliseconds = 15000)
     {
         var deadline = DateTime.UtcNow.AddMilliseconds(milliseconds);
         while (DateTime.UtcNow < deadline)

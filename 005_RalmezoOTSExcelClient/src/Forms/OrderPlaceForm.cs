@@ -68,15 +68,6 @@ public sealed class OrderPlaceForm : OtsBaseForm
     private static NumericUpDown NewNumber(string name) =>
         new() { Name = name, Width = 220, Maximum = 1_000_000_000m, DecimalPlaces = 2, ThousandsSeparator = true, TextAlign = HorizontalAlignment.Right };
 
-    private static void Bind(ComboBox combo, List<ComboDto> items, string valueMember)
-    {
-        combo.BindingContext ??= new BindingContext();
-        combo.DataSource = null;
-        combo.DisplayMember = nameof(ComboDto.Name);
-        combo.ValueMember = valueMember;
-        combo.DataSource = items;
-    }
-
     private void LoadSymbols()
     {
         var venueId = cmbVenue.SelectedValue is Guid id ? id : Guid.Empty;

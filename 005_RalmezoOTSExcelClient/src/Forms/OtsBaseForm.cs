@@ -13,6 +13,16 @@ public class OtsBaseForm : Form
         ShowIcon = false;
     }
 
+    /// <summary>Shows the items' names in the combo, with the given member as each item's value.</summary>
+    protected static void Bind(ComboBox combo, List<ComboDto> items, string valueMember)
+    {
+        combo.BindingContext ??= new BindingContext();
+        combo.DataSource = null;
+        combo.DisplayMember = nameof(ComboDto.Name);
+        combo.ValueMember = valueMember;
+        combo.DataSource = items;
+    }
+
     protected override void OnLoad(EventArgs e)
     {
         // Mono's WindowsFormsSynchronizationContext posts every continuation to the first UI thread

@@ -194,11 +194,7 @@ namespace Ralmezo.OTS.Excel.Client.Forms
 
 		private static void BindSymbols(ComboBox symbol, List<ComboDto> symbols, string? ticker)
 		{
-			symbol.BindingContext ??= new BindingContext();
-			symbol.DataSource = null;
-			symbol.DisplayMember = nameof(ComboDto.Name);
-			symbol.ValueMember = nameof(ComboDto.Value);
-			symbol.DataSource = symbols;
+			Bind(symbol, symbols, nameof(ComboDto.Value));
 			int match = ticker is null ? -1 : symbols.FindIndex(s => s.Name.Equals(ticker, StringComparison.OrdinalIgnoreCase));
 			if (match >= 0) symbol.SelectedIndex = match;
 		}
