@@ -4,11 +4,14 @@ using Ralmezo.OTS.Application.Contracts.Strategy;
 using Ralmezo.OTS.Common.Enums.Connector;
 using Ralmezo.OTS.Common.Enums.MarketData;
 using Ralmezo.OTS.Common.Enums.Monitoring;
+using Ralmezo.OTS.Common.Enums.Security;
+using Ralmezo.OTS.Common.Enums.Strategy;
 using Ralmezo.OTS.Common.Exceptions.Connectors;
 using Ralmezo.OTS.Common.Exceptions.Strategy;
 using Ralmezo.OTS.Common.Extensions.Monitoring;
 using Ralmezo.OTS.Common.Telemetry;
 using Ralmezo.OTS.Domain.Shared.Extensions;
+using System.Text.Json;
 using Xunit;
 
 namespace Ralmezo.OTS.Tests;
@@ -37,6 +40,34 @@ public class ContractRulesTests
         Assert.Throws<ArgumentException>(() => StrategyRiskGuardrailsDto.From(0m, 0.05m));
         Assert.Throws<ArgumentException>(() => StrategyRiskGuardrailsDto.From(0.02m, 0.0001m));
         Assert.Throws<ArgumentException>(() => StrategyRiskGuardrailsDto.From(0.02m, 0.9999m));
+    }
+
+    [Fact]
+    public void PermissionsOfEachGroupHaveBitsOfTheirOwn()
+    {
+        foreach (var role in new[] { Permission.Trader, Permission.Analyst, Permission.Viewer, Permission.AllVenuePermissions })
+        {
+            Assert.Equal(Permission.Empty, role & Permission.AllSystemPermissions);
+        }
+        Assert.True(Permission.Administrator.HasFlag(Permission.AllSystemPermissions | Permission.UpdateUsers));
+        Assert.False(Permission.UpdateUsers.HasFlag(Permission.ViewSystemConfig));
+    }
+
+    [Fact]
+    public void StrategyContractsKeepPresetsParametersAndPairs()
+    {
+        StrategyDefinitionCreateDto preset = new MomentumStrategyDefinitionCreateDto { Name = "Momo" };
+        Assert.Equal((StrategyType.Momentum, "Momentum"), (preset.Type, preset.PluginName));
+        Assert.True(System.ComponentModel.DataAnnotations.Validator.TryValidateObject(preset, new(preset), null, true));
+
+        var parameters = new List<StrategyParameterCreateDto> { new StrategyParameterTimeSDto { ParameterName = "Cooldown", DefaultValue = TimeSpan.FromSeconds(90) } };
+        var json = JsonSerializer.Serialize(parameters);
+        Assert.Contains("\"dataType\":\"TimeSpan\"", json);
+        Assert.Equal(TimeSpan.FromSeconds(90), Assert.IsType<StrategyParameterTimeSDto>(JsonSerializer.Deserialize<List<StrategyParameterCreateDto>>(json)!.Single()).DefaultValue);
+
+        var pair = new VenueSymbolPair(Guid.NewGuid(), Guid.NewGuid());
+        var definition = JsonSerializer.Serialize(new StrategyDefinitionDto { AssociatedSymbolsId = [pair] });
+        Assert.Equal(pair, JsonSerializer.Deserialize<StrategyDefinitionDto>(definition)!.AssociatedSymbolsId.Single());
     }
 
     [Fact]

@@ -18,7 +18,7 @@ public interface IOrderRequestAppService : IApplicationService
     Task<OrderRequestDto> CreateRequestAsync(CreateOrderRequestDto input, CancellationToken cancellationToken = default);
 
     /// <summary>Gets a paginated list of order requests</summary>
-    Task<PagedResultDto<OrderDto>> GetPagedAsync(PagedAndSortedResultRequestDto input, CancellationToken cancellationToken = default);
+    Task<PagedResultDto<OrderRequestDto>> GetPagedAsync(PagedAndSortedResultRequestDto input, CancellationToken cancellationToken = default);
 
     /// <summary>Approves an existing order request</summary>
     Task ApproveRequestAsync(Guid id, ApproveOrderRequestDto input, CancellationToken cancellationToken = default);

@@ -3,14 +3,17 @@ using Ralmezo.OTS.Common.Enums.Strategy;
 namespace Ralmezo.OTS.Application.Contracts.Strategy;
 
 /// <summary>
-/// Create request preset for momentum templates. Its Type, PluginName and Description hide the base
-/// members rather than set them.
+/// Create request preset for momentum templates. Its constructor sets the base Type, PluginName and
+/// Description, so code that reads the base type sees the preset.
 /// </summary>
 public class MomentumStrategyDefinitionCreateDto : StrategyDefinitionCreateDto
 {
-    public StrategyType Type { get; set; } = StrategyType.Momentum;
-    public string PluginName { get; set; } = "Momentum";
-    public string Description { get; set; } = "Momentum Strategy Template";
+    public MomentumStrategyDefinitionCreateDto()
+    {
+        Type = StrategyType.Momentum;
+        PluginName = "Momentum";
+        Description = "Momentum Strategy Template";
+    }
     /// <summary>
     /// The quantity and lot defaults are the smallest eight-place decimal step.
     /// </summary>

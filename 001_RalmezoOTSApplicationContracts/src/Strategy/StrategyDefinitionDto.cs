@@ -63,8 +63,10 @@ public class StrategyDefinitionDto : EntityDto<Guid>
     public List<StrategyDefinitionLegDto> Legs { get; set; } = [];
     public List<Guid> AssociatedVenuesId { get; set; } = [];
     /// <summary>
-    /// System.Text.Json serializes value tuples by their Item fields, not by the element names
-    /// venueId and symbolId, and ignores those fields unless field inclusion is turned on.
+    /// Each venue and symbol pair is a record with properties, so System.Text.Json writes and reads
+    /// both ids by name.
     /// </summary>
-    public List<(Guid venueId, Guid symbolId)> AssociatedSymbolsId { get; set; } = [];
+    public List<VenueSymbolPair> AssociatedSymbolsId { get; set; } = [];
 }
+
+public readonly record struct VenueSymbolPair(Guid VenueId, Guid SymbolId);

@@ -18,6 +18,7 @@ namespace Ralmezo.OTS.Application.Contracts.Strategy;
 [JsonDerivedType(typeof(StrategyParameterIntegerDto), "Integer")]
 [JsonDerivedType(typeof(StrategyParameterLongDto), "Long")]
 [JsonDerivedType(typeof(StrategyParameterStringDto), "String")]
+[JsonDerivedType(typeof(StrategyParameterTimeSDto), "TimeSpan")]
 public abstract class StrategyParameterCreateDto
 {
     /// <summary>

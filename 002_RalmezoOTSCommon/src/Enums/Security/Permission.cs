@@ -2,10 +2,10 @@ namespace Ralmezo.OTS.Common.Enums.Security;
 
 /// <summary>
 /// Enumerates all application permissions using a fast, cache-optimized bitmask.
-/// This Flags enum supports up to 32 distinct permissions natively.
+/// This Flags enum is 64 bits wide, so every permission below has a bit of its own.
 /// </summary>
 [Flags]
-public enum Permission
+public enum Permission : long
 {
     Empty = 0,
 
@@ -59,12 +59,12 @@ public enum Permission
     // User management (admin only)
     ViewUsers = 1 << 29,        // 536870912
     CreateUsers = 1 << 30,      // 1073741824
-    UpdateUsers = 1 << 31,      // -2147483648
+    UpdateUsers = 1L << 31,     // 2147483648
 
     // System configuration permissions
-    ViewSystemConfig = 1 << 0,      // 1
-    UpdateSystemConfig = 1 << 1,    // 2
-    ManageApiKeys = 1 << 2,         // 4
+    ViewSystemConfig = 1L << 32,    // 4294967296
+    UpdateSystemConfig = 1L << 33,  // 8589934592
+    ManageApiKeys = 1L << 34,       // 17179869184
 
     // Combined masks for easy checking domain groups
     AllVenuePermissions = ViewVenues | CreateVenues | UpdateVenues | DeleteVenues,

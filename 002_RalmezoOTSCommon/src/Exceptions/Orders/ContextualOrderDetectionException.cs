@@ -3,8 +3,7 @@ using System.Runtime.Serialization;
 namespace Ralmezo.OTS.Common.Exceptions.Orders;
 
 /// <summary>
-/// Serialization keeps only Strategy and RowNumber; the Exception base fields are not restored by
-/// this constructor.
+/// Serialization keeps Strategy and RowNumber beside the Exception base fields.
 /// </summary>
 [Serializable]
 public class ContextualOrderDetectionException : Exception
@@ -32,18 +31,24 @@ public class ContextualOrderDetectionException : Exception
     #region Serialization
 
     /// <summary>
-    /// This constructor does not chain to base(info, context), so the message and inner exception
-    /// are not restored.
+    /// Chains to base(info, context), so the message and inner exception are restored too.
     /// </summary>
-    protected ContextualOrderDetectionException(SerializationInfo info, StreamingContext context)
+    protected ContextualOrderDetectionException(SerializationInfo info, StreamingContext context) : base(info, context)
     {
         if (info != null)
         {
-            // A missing or null stored strategy falls back to "Unknown", keeping the same default
+            // A null stored strategy falls back to "Unknown", keeping the same default
             // as construction.
             Strategy = info.GetString("Strategy") ?? "Unknown";
             RowNumber = (int?)info.GetValue("RowNumber", typeof(int?));
         }
+    }
+
+    public override void GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+        base.GetObjectData(info, context);
+        info.AddValue("Strategy", Strategy);
+        info.AddValue("RowNumber", RowNumber, typeof(int?));
     }
 
     #endregion 
