@@ -56,6 +56,10 @@ namespace Ralmezo.OTS.Excel.WebSocket.Services
             {
                 if (IsConnected) return;
 
+                // A connection left by a failed start, a closed link or a reconnect in progress is
+                // disposed first, so it neither leaks nor raises events beside the new one.
+                if (_hubConnection != null) await _hubConnection.DisposeAsync().ConfigureAwait(false);
+
                 _hubConnection = new HubConnectionBuilder()
                     .WithUrl(_hubUrl, options =>
                     {
@@ -115,7 +119,7 @@ namespace Ralmezo.OTS.Excel.WebSocket.Services
                 };
 
                 // A failed start leaves the unstarted connection in the field, so IsConnected
-                // stays false and a retry builds a fresh one.
+                // stays false and a retry disposes it and builds a fresh one.
                 await _hubConnection.StartAsync().ConfigureAwait(false);
                 OnConnectionStatusChanged?.Invoke(true, "Connected");
             }
