@@ -79,7 +79,25 @@ public sealed class LiveDataRulesTests(ExcelFixture excel) : ExcelJobTest(excel)
         var panic = new PanicStateChangedDto(Guid.Empty, Guid.Empty, Guid.Empty, true, null, "drill", Guid.Empty, 3);
         socket.OnPanicStateChanged!(panic);
         Assert.Same(panic, cache.GetLastPanic());
+
+        // An order batch with nothing in it, its executions list absent, changes nothing.
+        socket.OnOrderBatchUpdated!(new OrderBatchDto(Guid.Empty, Guid.Empty, Guid.Empty, [], null!));
+        Assert.Equal(0, cache.OrdersVersion);
         Assert.Contains(Diagnostics.Entries, e => e.Level == "CRITICAL" && e.Message == "PANIC STATE ACTIVATED: drill");
+    }
+
+    [Fact]
+    public void CellStreamSendsAGoodValueAgainAfterAnError()
+    {
+        var values = new Queue<Func<object>>([() => 1.5, () => throw new InvalidOperationException("down"), () => 1.5]);
+        Action? raise = null;
+        var observer = new Recorder();
+        using (new OtsCellObservable(() => values.Dequeue()(), handler => raise = handler, _ => { }).Subscribe(observer))
+        {
+            raise!();
+            raise();
+        }
+        Assert.Equal(new object[] { 1.5, "#ERROR: down", 1.5 }, observer.Values);
     }
 
     private static StrategyInstanceStatusDto Status(Guid id, string status) =>
@@ -114,13 +132,14 @@ public sealed class LiveDataRulesTests(ExcelFixture excel) : ExcelJobTest(excel)
         public Action<StrategyBatchDto>? OnStrategyBatchUpdated;
         public Action<MarketDataBatchDto>? OnMarketDataBatchUpdated;
         public Action<PanicStateChangedDto>? OnPanicStateChanged;
+        public Action<OrderBatchDto>? OnOrderBatchUpdated;
 
         event Action<StrategyBatchDto>? IWebSocketClient.OnStrategyBatchUpdated { add => OnStrategyBatchUpdated += value; remove => OnStrategyBatchUpdated -= value; }
         event Action<MarketDataBatchDto>? IWebSocketClient.OnMarketDataBatchUpdated { add => OnMarketDataBatchUpdated += value; remove => OnMarketDataBatchUpdated -= value; }
         event Action<PanicStateChangedDto>? IWebSocketClient.OnPanicStateChanged { add => OnPanicStateChanged += value; remove => OnPanicStateChanged -= value; }
+        event Action<OrderBatchDto>? IWebSocketClient.OnOrderBatchUpdated { add => OnOrderBatchUpdated += value; remove => OnOrderBatchUpdated -= value; }
         public event Action<RmsPortfolioBatchDto>? OnPortfolioBatchUpdated;
         public event Action<ConnectorHealthStatusBatchDto>? OnConnectorStatusBatchUpdated;
-        public event Action<OrderBatchDto>? OnOrderBatchUpdated;
         public event Action<bool, string>? OnConnectionStatusChanged;
         public bool IsConnected => true;
         public Task ConnectAsync(string token) => Task.CompletedTask;

@@ -118,9 +118,18 @@ public sealed class OrderJobTests(ExcelFixture excel) : ExcelJobTest(excel)
         Assert.True(WaitUntil(() => OnForm(form, () => Find<Label>(form, "lblResult").Text).StartsWith("Success")));
         Assert.True(WaitUntil(() => Block($"H{row}", 1, 2) == "5.3|150"), Block($"A{row}", 1, 13));
 
+        // The open window is retargeted on its own thread, not on Excel's.
         Run("goto Q1");
-        Run("press btnModifyOrder");
-        Assert.True(WaitUntil(() => OnForm(form, () => Find<TextBox>(form, "txtOrderId").Text) == string.Empty));
+        Control.CheckForIllegalCrossThreadCalls = true;
+        try
+        {
+            Run("press btnModifyOrder");
+            Assert.True(WaitUntil(() => OnForm(form, () => Find<TextBox>(form, "txtOrderId").Text) == string.Empty));
+        }
+        finally
+        {
+            Control.CheckForIllegalCrossThreadCalls = false;
+        }
         OnForm(form, () => Find<TextBox>(form, "txtOrderId").Text = id.ToString());
         Click(form, "btnLookup");
         Assert.True(WaitUntil(() => OnForm(form, () => Find<Label>(form, "lblOrderInfo").Text).StartsWith("Buy 150 USDTBRL")));
@@ -132,6 +141,11 @@ public sealed class OrderJobTests(ExcelFixture excel) : ExcelJobTest(excel)
         Assert.True(WaitUntil(() => Live.GetOrder(id).OrderQuantity == 175m));
         Run($"S2 =OTS_DMA_MODIFY_ORDER(TRUE, \"{id}\", \"BINANCE\", \"USDTBRL\", 175, 5.35, FALSE, \"inactive\", S3)");
         Assert.Equal("#ORDER_INACTIVE", Cell("S2"));
+
+        // A literal TRUE trigger is turned off after firing; the active flag stays as typed.
+        Run($"T2 =OTS_DMA_MODIFY_ORDER(TRUE, \"{id}\", \"BINANCE\", \"USDTBRL\", 180, 5.35, TRUE, \"literal\")");
+        Assert.True(WaitUntil(() => Live.GetOrder(id).OrderQuantity == 180m));
+        Assert.True(WaitUntil(() => Run("sheet").Contains($"=OTS_DMA_MODIFY_ORDER(FALSE, \"{id}\", \"BINANCE\", \"USDTBRL\", 180, 5.35, TRUE, \"literal\")")), Run("sheet"));
     }
 
     [Fact]
@@ -186,8 +200,8 @@ public sealed class OrderJobTests(ExcelFixture excel) : ExcelJobTest(excel)
 
         Run($"A1 {id}");
         Run("press btnViewFills");
-        var sheet = $"Audit_{id.Substring(0, 8).ToUpperInvariant()}";
-        Assert.True(WaitUntil(() => Run("sheets").Contains("* " + sheet)));
+        var sheet = $"Audit_{id.Replace("-", string.Empty).Substring(0, 25).ToUpperInvariant()}";
+        Assert.True(WaitUntil(() => Run("sheets").Contains("* " + sheet)), Run("sheets"));
         Assert.True(WaitForCell("B14", t => t == "Filled"), Block("A1", 16, 2));
         Assert.Equal("Ticker|BTCUSDT", Block("A7", 1, 2));
         Assert.Equal("MODIFY ORDER\nNew Quantity", Block("A18", 2, 1));
@@ -199,6 +213,13 @@ public sealed class OrderJobTests(ExcelFixture excel) : ExcelJobTest(excel)
         Run("press btnViewFills");
         Assert.True(WaitUntil(() => Run("sheets").Contains("* " + sheet)));
         Assert.Equal(1, Run("sheets").Split('\n').Count(l => l.EndsWith(sheet)));
+
+        // Another order whose id begins with the same characters gets a board of its own.
+        var twin = id.Substring(0, 8) + Guid.NewGuid().ToString().Substring(8);
+        Run("goto FillsStart!A2");
+        Run($"A2 {twin}");
+        Run("press btnViewFills");
+        Assert.True(WaitUntil(() => Cell("B2") == twin), Run("sheets"));
     }
 
     [Fact]

@@ -5,6 +5,8 @@ using Ralmezo.OTS.Excel.Client.Core;
 using Ralmezo.OTS.Excel.Client.Services;
 using Ralmezo.OTS.Excel.Client.UI;
 using Ralmezo.OTS.Excel.WebSocket.Interfaces;
+using Ralmezo.OTS.Excel.WebSocket.Services;
+using Microsoft.AspNetCore.SignalR.Client;
 using Xunit;
 
 namespace Ralmezo.OTS.Tests;
@@ -72,10 +74,26 @@ public sealed class SessionJobTests(ExcelFixture excel) : ExcelJobTest(excel)
     public void RefreshCacheReloadsReferenceData()
     {
         LogIn();
+        var held = OtsContainer.GetRequiredService<CacheDataService>().GetAllStrategyInstances();
+        int count = held.Count;
         int before = Diagnostics.Entries.Count(e => e.Message == "Static data cache synchronized with Host.");
         Run("press btnRefreshCache");
         Assert.True(WaitUntil(() => Diagnostics.Entries.Count(e => e.Message == "Static data cache synchronized with Host.") > before));
         Assert.NotEmpty(OtsContainer.GetRequiredService<CacheDataService>().GetCachedSymbols());
+        // A list handed out before the refresh keeps what it held.
+        Assert.Equal(count, held.Count);
+    }
+
+    [Fact]
+    public async Task ConnectingAgainDisposesTheConnectionThatFailedToStart()
+    {
+        var client = new WebSocketClient(OtsConfiguration.Current.SignalRUrl);
+        await Assert.ThrowsAnyAsync<Exception>(() => client.ConnectAsync("not-a-token"));
+        var failed = (HubConnection)NonPublic(client, "_hubConnection")!;
+        await Assert.ThrowsAnyAsync<Exception>(() => client.ConnectAsync("not-a-token"));
+        Assert.NotSame(failed, NonPublic(client, "_hubConnection"));
+        await Assert.ThrowsAsync<ObjectDisposedException>(() => failed.StartAsync());
+        await client.DisposeAsync();
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System.Reflection;
 using Ralmezo.OTS.Application.Contracts.Strategy;
+using Ralmezo.OTS.Common.Enums.MarketData;
 using Ralmezo.OTS.Excel.Client.Core;
 using Ralmezo.OTS.Excel.Client.DMA;
 using Ralmezo.OTS.Excel.Client.Forms;
@@ -79,6 +80,23 @@ public sealed class StrategyJobTests(ExcelFixture excel) : ExcelJobTest(excel)
             var legs = Field<Dictionary<string, Dictionary<string, Control>>>(form, "_legControlMap");
             OnForm(form, () => ((ComboBox)legs["Lead Stable"]["Order Side"]).SelectedValue = 2);
             Assert.Equal(2, OnForm(form, () => ((ComboBox)legs["Follow Spot"]["Order Side"]).SelectedValue));
+            var captured = (List<StrategyLegCreateDto>)OnForm(form, () => typeof(StrategyWorkspaceForm).GetMethod("CaptureStableFxArbitrageLegs", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(form, null));
+            Assert.All(captured, leg => Assert.Equal(OrderBookSide.Ask, leg.OrderBookSide));
+
+            // A definition that comes without a parameter list still gets its legs.
+            var stable = Cache.GetAllStrategyDefinitions().Single(d => d.Name == "StableFx Arbitrage");
+            var stableParameters = stable.Parameters;
+            stable.Parameters = null!;
+            try
+            {
+                Choose(form, "Basket");
+                Choose(form, "StableFx Arbitrage");
+                Assert.EndsWith("StableFX Parameters,Leg 1: Lead Stable,Leg 2: Follow Spot", Tabs(form));
+            }
+            finally
+            {
+                stable.Parameters = stableParameters;
+            }
 
             Choose(form, "Basket");
             Assert.EndsWith("Algorithm Parameters,Leg 1: Core,Leg 2: Satellite", Tabs(form));
@@ -86,7 +104,10 @@ public sealed class StrategyJobTests(ExcelFixture excel) : ExcelJobTest(excel)
             Assert.Equal("BTCUSDT", OnForm(form, () => string.Join(",", instruments.CheckedItems.Cast<ComboDto>().Select(i => i.Name))));
 
             Choose(form, "Momentum Scalper");
-            Assert.EndsWith("Algorithm Parameters,Leg 1: Main", Tabs(form));
+            Assert.EndsWith("Algorithm Parameters,Leg 1: Main,Leg 2: Cover", Tabs(form));
+            var tabs = Field<TabControl>(form, "tabLegsContainer");
+            OnForm(form, () => tabs.SelectedIndex = tabs.TabCount - 1);
+            Assert.True(WaitUntil(() => OnForm(form, () => legs["Cover"]["Order Side"].Text) == "SELL"), OnForm(form, () => legs["Cover"]["Order Side"].Text));
             var kinds = Parameters(form).ToDictionary(p => p.Key, p => p.Value.GetType().Name);
             Assert.Equal("NumericUpDown,NumericUpDown,CheckBox,ComboBox,TextBox", string.Join(",", new[] { "LookbackPeriods", "EntryThreshold", "UseTrailingStop", "ExecutionStyle", "Notes" }.Select(k => kinds[k])));
             Assert.Equal(("BRL", 20m), OnForm(form, () => (Field<TextBox>(form, "txtBaseCurrency").Text, Field<NumericUpDown>(form, "numMaxOpenOrders").Value)));
@@ -186,6 +207,18 @@ public sealed class StrategyJobTests(ExcelFixture excel) : ExcelJobTest(excel)
                 Cache.RefreshCacheIfNeededAsync(true).GetAwaiter().GetResult();
                 return Cache.GetStrategyInstance(instance.Id)?.RuntimeParameters?["LookbackPeriods"].GetInt32() == 42;
             }));
+
+            // A value beyond the field's bounds, set from elsewhere, loads as the nearest bound.
+            OtsContainer.GetRequiredService<StrategyService>().UpdateStrategyInstanceParametersAsync(new(new("1.0", 1, DateTime.UtcNow), instance.StrategyDefinitionId, instance.Id,
+                instance.RiskParametersDto!, [new StrategyParameterIntegerDto { ParameterName = "LookbackPeriods", DefaultValue = 900 }]), CancellationToken.None).GetAwaiter().GetResult();
+            Cache.RefreshCacheIfNeededAsync(true).GetAwaiter().GetResult();
+            Click(form, "btnClear");
+            OnForm(form, () =>
+            {
+                var grid = Field<DataGridView>(form, "dgvActiveInstances");
+                grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => Equals(r.Cells["Id"].Value, instance.Id)).Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            });
+            Assert.True(WaitUntil(() => OnForm(form, () => ((NumericUpDown)Parameters(form)["LookbackPeriods"]).Value) == 500m));
         }
         finally
         {

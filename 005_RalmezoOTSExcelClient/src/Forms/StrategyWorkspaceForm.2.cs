@@ -475,8 +475,11 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
                 ForeColor = Color.Black
             };
 
+            // A BindingContext of its own fills the items now, before the combo has a parent, so
+            // the role's default side below can be selected.
             var cmbSide = new ComboBox
             {
+                BindingContext = new BindingContext(),
                 DataSource = new[] { "BUY", "SELL" },
                 DropDownStyle = ComboBoxStyle.DropDownList,
                 BackColor = Color.White, ForeColor = Color.Black
@@ -487,11 +490,11 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
             {
                 // The default side comes from the role name: Lead is BUY, Hedge is SELL. Other
                 // roles keep the first item, BUY.
-                cmbSide.SelectedValue = "BUY";
+                cmbSide.SelectedItem = "BUY";
             }
             else if (legDef.StrategyRole.ToString().Equals("Hedge", StringComparison.OrdinalIgnoreCase))
             {
-                cmbSide.SelectedValue = "SELL";
+                cmbSide.SelectedItem = "SELL";
             }
 
             // Allows dynamic symbol selection to change based off the selection on the Venue combo box
@@ -638,7 +641,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
         if (parameters != null && parameters.Count > 0)
         {
             // Add Main Parameter Header
-            AddSectionHeader(tlpAlgorithmParameters, "Order Sizing & Notionals", ref currentRowIndex);
+            AddSectionHeader(tlpAlgorithmParameters, "Order Sizing && Notionals", ref currentRowIndex);
 
             // Row A: Round Lot, Forward Points, Hedge Execution Mode, blank
             RenderParamByName(tlpAlgorithmParameters, parameters, "RoundLot", 0, ref currentRowIndex);

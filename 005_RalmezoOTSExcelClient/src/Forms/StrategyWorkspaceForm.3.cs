@@ -111,13 +111,13 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
 
             int currentRow = 0;
 
-            AddSectionHeader(grid, "Leg Identity & State", ref currentRow);
+            AddSectionHeader(grid, "Leg Identity && State", ref currentRow);
             AppendRowLayoutControl(grid, new Label { Text = "Execution Role:" }, txtRole, 0, currentRow);
             AppendRowLayoutControl(grid, new Label { Text = "Strategy Group:" }, txtGroup, 1, currentRow);
             AppendRowLayoutControl(grid, new Label { Text = "Activation:" }, chkActive, 2, currentRow);
             currentRow++;
 
-            AddSectionHeader(grid, "Order Routing & Execution", ref currentRow);
+            AddSectionHeader(grid, "Order Routing && Execution", ref currentRow);
             AppendRowLayoutControl(grid, new Label { Text = "Venue:" }, cmbVenue, 0, currentRow);
             AppendRowLayoutControl(grid, new Label { Text = "Symbol:" }, cmbSymbol, 1, currentRow);
             currentRow++;
@@ -230,6 +230,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
             RenderParamByName(tlpAlgorithmParameters, parameters, "MaximumSlippagePercentage", 0, ref globalRow);
             RenderParamByName(tlpAlgorithmParameters, parameters, "MaximumMismatchBrl", 1, ref globalRow);
             RenderParamByName(tlpAlgorithmParameters, parameters, "HedgeCoverage", 2, ref globalRow);
+            globalRow++;
         }
         else
         {
@@ -435,13 +436,13 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
 
             int currentRow = 0;
 
-            AddSectionHeader(grid, "Leg Identity & State", ref currentRow);
+            AddSectionHeader(grid, "Leg Identity && State", ref currentRow);
             AppendRowLayoutControl(grid, new Label { Text = "Execution Role:" }, txtRole, 0, currentRow);
             AppendRowLayoutControl(grid, new Label { Text = "Strategy Group:" }, txtGroup, 1, currentRow);
             AppendRowLayoutControl(grid, new Label { Text = "Activation:" }, chkActive, 2, currentRow);
             currentRow++;
 
-            AddSectionHeader(grid, "Order Routing & Execution", ref currentRow);
+            AddSectionHeader(grid, "Order Routing && Execution", ref currentRow);
             AppendRowLayoutControl(grid, new Label { Text = legRole.Equals("Follow", StringComparison.OrdinalIgnoreCase) ? "Venues (Multiple):" : "Venue:" }, venueControl, 0, currentRow);
             AppendRowLayoutControl(grid, new Label { Text = "Symbol:" }, cmbSymbol, 1, currentRow);
             AppendRowLayoutControl(grid, new Label { Text = "Order Side:" }, cmbOrderSide, 2, currentRow);

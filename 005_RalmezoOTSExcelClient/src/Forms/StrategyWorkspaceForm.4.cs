@@ -48,7 +48,7 @@ namespace Ralmezo.OTS.Excel.Client.Forms
             int currentRow = 0;
             if (parameters != null && parameters.Count > 0)
             {
-                AddSectionHeader(tlpAlgorithmParameters, "Stable FX Model & Pricing", ref currentRow);
+                AddSectionHeader(tlpAlgorithmParameters, "Stable FX Model && Pricing", ref currentRow);
                 RenderParamByName(tlpAlgorithmParameters, parameters, "MinimumProfitBrl", 0, ref currentRow);
                 RenderParamByName(tlpAlgorithmParameters, parameters, "ForwardPoints", 1, ref currentRow);
                 RenderParamByName(tlpAlgorithmParameters, parameters, "PriceUpdateThresholdBrl", 2, ref currentRow);
@@ -56,13 +56,13 @@ namespace Ralmezo.OTS.Excel.Client.Forms
                 // The extra row increment leaves a blank spacer row between sections. Column
                 // indexes 0 to 3 place each parameter in one of the 4 columns of the current row.
                 currentRow++;
-                AddSectionHeader(tlpAlgorithmParameters, "Leg Execution & Lot Targets", ref currentRow);
+                AddSectionHeader(tlpAlgorithmParameters, "Leg Execution && Lot Targets", ref currentRow);
                 RenderParamByName(tlpAlgorithmParameters, parameters, "LeadLegTotalTargetSize", 0, ref currentRow);
                 RenderParamByName(tlpAlgorithmParameters, parameters, "LeadLegSliceSize", 1, ref currentRow);
                 RenderParamByName(tlpAlgorithmParameters, parameters, "FollowLegMinExchangeLotSize", 2, ref currentRow);
 
                 currentRow++;
-                AddSectionHeader(tlpAlgorithmParameters, "Risk Protections & Circuit Breakers", ref currentRow);
+                AddSectionHeader(tlpAlgorithmParameters, "Risk Protections && Circuit Breakers", ref currentRow);
                 RenderParamByName(tlpAlgorithmParameters, parameters, "MaximumSlippagePercentage", 0, ref currentRow);
                 RenderParamByName(tlpAlgorithmParameters, parameters, "MaximumMismatchBrl", 1, ref currentRow);
                 RenderParamByName(tlpAlgorithmParameters, parameters, "LeadOrderTransitTimeoutMs", 2, ref currentRow);
@@ -93,17 +93,17 @@ namespace Ralmezo.OTS.Excel.Client.Forms
             tlpAlgorithmParameters.ResumeLayout();
 
             // The legs UI is built after the parameters tab, so the parameters tab always comes
-            // first. Unlike the block above, it reads parameters without a null check.
+            // first. Like the block above, it accepts a null parameter list.
             BuildStableFxArbitrageLegsUI(parameters, legs, availableVenues);
         }
 
-        private void BuildStableFxArbitrageLegsUI(List<StrategyParameterOutputDto> parameters, List<StrategyDefinitionLegDto> legs, List<ComboDto> availableVenues)
+        private void BuildStableFxArbitrageLegsUI(List<StrategyParameterOutputDto>? parameters, List<StrategyDefinitionLegDto> legs, List<ComboDto> availableVenues)
         {
-            // A missing OrderSide or SymbolType parameter falls back to an empty DTO, so the lead
-            // selectors are still built. The cast to ComboBox assumes CreateControlForType returns
-            // a ComboBox for these parameters.
-            var orderSideParam = parameters.FirstOrDefault(p => p.ParameterName.Equals("OrderSide", StringComparison.OrdinalIgnoreCase)) ?? new StrategyParameterOutputDto();
-            var symbolTypeParam = parameters.FirstOrDefault(p => p.ParameterName.Equals("SymbolType", StringComparison.OrdinalIgnoreCase)) ?? new StrategyParameterOutputDto();
+            // A missing OrderSide or SymbolType parameter, or no parameter list, falls back to a
+            // DTO of that enum type, so the lead selectors are still built. The cast to ComboBox
+            // assumes CreateControlForType returns a ComboBox for these parameters.
+            var orderSideParam = parameters?.FirstOrDefault(p => p.ParameterName.Equals("OrderSide", StringComparison.OrdinalIgnoreCase)) ?? new StrategyParameterOutputDto { ParameterType = "OrderSide" };
+            var symbolTypeParam = parameters?.FirstOrDefault(p => p.ParameterName.Equals("SymbolType", StringComparison.OrdinalIgnoreCase)) ?? new StrategyParameterOutputDto { ParameterType = "SymbolType" };
 
             // This snapshot is copied again for each leg below, so every leg venue ComboBox is
             // bound to a list of its own.
@@ -251,13 +251,13 @@ namespace Ralmezo.OTS.Excel.Client.Forms
                 };
 
                 int rowIdx = 0;
-                AddSectionHeader(tlpLeg, "Leg Identity & Configuration State", ref rowIdx);
+                AddSectionHeader(tlpLeg, "Leg Identity && Configuration State", ref rowIdx);
                 AppendRowLayoutControl(tlpLeg, new Label { Text = "Execution Role:" }, txtRole, 0, rowIdx);
                 AppendRowLayoutControl(tlpLeg, new Label { Text = "Strategy Group:" }, txtGroup, 1, rowIdx);
                 AppendRowLayoutControl(tlpLeg, new Label { Text = "Activation State:" }, chkActive, 2, rowIdx);
                 rowIdx++;
 
-                AddSectionHeader(tlpLeg, "Order Routing & Matching Engine Placement", ref rowIdx);
+                AddSectionHeader(tlpLeg, "Order Routing && Matching Engine Placement", ref rowIdx);
                 AppendRowLayoutControl(tlpLeg, new Label { Text = "Venue Gateway:" }, cmbSingleVenue, 0, rowIdx);
                 AppendRowLayoutControl(tlpLeg, new Label { Text = "Instrument Type:" }, cmbSymbolType, 1, rowIdx);
                 AppendRowLayoutControl(tlpLeg, new Label { Text = "Target Symbol Ticker:" }, cmbSymbol, 2, rowIdx);

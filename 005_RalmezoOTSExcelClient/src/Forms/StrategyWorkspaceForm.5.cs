@@ -408,7 +408,8 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
             var orderSideBox = (ComboBox)legControls["Order Side"];
             var instrumentTypeBox = (ComboBox)legControls["Instrument Type"];
 
-            // When the order side is not an int, side value 1 is used.
+            // When the order side is not an int, side value 1 is used. The side goes into the leg's
+            // OrderBookSide, whose Bid (1) and Ask (2) match Buy (1) and Sell (2).
             var orderSideValue = orderSideBox.SelectedValue switch
             {
                 int sideVal => sideVal,
@@ -434,6 +435,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
                 OrderType = OrderType.Limit,
                 QuantityValue = 0m,
                 TimeInForce = TimeInForce.ImmediateOrCancel,
+                OrderBookSide = (OrderBookSide)orderSideValue,
                 Metadata = ParseMetadataFromUI(legControls["Leg Metadata"].Text)
             });
         }
@@ -588,8 +590,10 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
                 // reconciled so the new instance appears before its state is applied.
                 _pendingInstanceId = null;
 
+                // The grid refresh nulls the active instance when the selected definition does not
+                // list it, so the state is read from the field only after it.
                 RefreshActiveInstancesGrid();
-                ApplyFormState(_activeInstance.Status);
+                ApplyFormState();
             }
             else
             {

@@ -27,10 +27,9 @@ namespace Ralmezo.OTS.Excel.Client.Forms
             // Smart Track 1: Numerical Inputs
             if (ctrl is NumericUpDown nud && decimal.TryParse(val, out decimal dec))
             {
-                // The parsed number must lie within the control's Minimum and Maximum, or the
-                // assignment throws. A string that does not parse falls through to the plain Text
-                // assignment at the end.
-                nud.Value = dec;
+                // The parsed number is clamped to the control's Minimum and Maximum. A string that
+                // does not parse falls through to the plain Text assignment at the end.
+                SetNumeric(nud, dec);
                 return;
             }
 

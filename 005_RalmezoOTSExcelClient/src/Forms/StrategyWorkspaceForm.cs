@@ -628,9 +628,9 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
                         // the parameters just applied.
                         await _cacheService.ReloadStrategyInstance();
 
-                        StrategyInstanceDto? updatedInstance = _cacheService.GetStrategyInstance(_activeInstance.Id);
-                        // If the instance is no longer in the cache, the previous _activeInstance
-                        // is kept rather than set to null.
+                        StrategyInstanceDto? updatedInstance = _activeInstance is null ? null : _cacheService.GetStrategyInstance(_activeInstance.Id);
+                        // If the instance is no longer in the cache, or Clear emptied the form
+                        // meanwhile, _activeInstance is kept as it is rather than replaced.
                         if (updatedInstance != null)
                         {
                             _activeInstance = updatedInstance;

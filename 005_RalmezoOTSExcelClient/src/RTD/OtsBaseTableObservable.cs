@@ -37,7 +37,9 @@ public abstract class OtsBaseTableObservable : IExcelObservable, IDisposable
 
     private void PushLatestSnapshot()
     {
-        if (_observer == null)
+        // Read once, since Dispose may clear the field while a cache event is running.
+        var observer = _observer;
+        if (observer == null)
         {
             return;
         }
@@ -45,13 +47,13 @@ public abstract class OtsBaseTableObservable : IExcelObservable, IDisposable
         try
         {
             var payloadArray = CompileMatrixPayload();
-            _observer.OnNext(payloadArray);
+            observer.OnNext(payloadArray);
         }
         catch (Exception ex)
         {
             // A failed build shows as a single error string in the cell instead of letting the
             // exception escape the event callback.
-            _observer.OnNext($"#MATRIX_ENGINE_ERR: {ex.Message}");
+            observer.OnNext($"#MATRIX_ENGINE_ERR: {ex.Message}");
         }
     }
 

@@ -35,7 +35,9 @@ public sealed class OtsCellObservable : IExcelObservable, IDisposable
 
     private void PushIfChanged()
     {
-        if (_observer == null)
+        // Read once, since Dispose may clear the field while a cache event is running.
+        var observer = _observer;
+        if (observer == null)
         {
             return;
         }
@@ -48,14 +50,15 @@ public sealed class OtsCellObservable : IExcelObservable, IDisposable
             if (val != null && !val.Equals(_lastValue))
             {
                 _lastValue = val;
-                _observer.OnNext(val);
+                observer.OnNext(val);
             }
         }
         catch (Exception ex)
         {
-            // Errors are sent without updating the last value, so the next good value is always
-            // pushed even if it equals the earlier one.
-            _observer.OnNext($"#ERROR: {ex.Message}");
+            // An error clears the last value, so the next good value is pushed even if it equals
+            // the one sent before the error.
+            _lastValue = null;
+            observer.OnNext($"#ERROR: {ex.Message}");
         }
     }
 

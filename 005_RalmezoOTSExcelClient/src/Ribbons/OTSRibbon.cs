@@ -920,13 +920,14 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
         {
             OrderSummaryDto? selectedOrder = null;
 
-            // 1. Attempts Contextual Detection (Fast Path)
-            Guid orderId = GetSelectedOrderIdOptimized();
-
-            // Guid.Empty skips the lookup, and the form opens with no order for manual entry.
-            if (orderId != Guid.Empty)
+            try
             {
-                try
+                // 1. Attempts Contextual Detection (Fast Path), inside the try so that a detection
+                // failure is logged below and the form still opens for manual entry.
+                Guid orderId = GetSelectedOrderIdOptimized();
+
+                // Guid.Empty skips the lookup, and the form opens with no order for manual entry.
+                if (orderId != Guid.Empty)
                 {
                     var reqSvc = OtsContainer.GetRequiredService<RealtimeApiService>();
                     var allOrders = reqSvc.GetAllOrders();
@@ -934,14 +935,14 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
                     // selectedOrder null, and the form opens empty.
                     selectedOrder = allOrders.FirstOrDefault(o => o.OrderId == orderId);
                 }
-                catch (ContextualOrderDetectionException ex)
-                {
-                    OtsContainer.GetRequiredService<DiagnosticManager>().Log("ERROR", $"Order detection failed. Order: {ex.Strategy}, Row: {ex.RowNumber}", ex);
-                }
-                catch (Exception ex)
-                {
-                    OtsContainer.GetRequiredService<DiagnosticManager>().Log("CRITICAL", "Unexpected error in Modify Order flow.", ex);
-                }
+            }
+            catch (ContextualOrderDetectionException ex)
+            {
+                OtsContainer.GetRequiredService<DiagnosticManager>().Log("ERROR", $"Order detection failed. Order: {ex.Strategy}, Row: {ex.RowNumber}", ex);
+            }
+            catch (Exception ex)
+            {
+                OtsContainer.GetRequiredService<DiagnosticManager>().Log("CRITICAL", "Unexpected error in Modify Order flow.", ex);
             }
 
             // 2. Opens Modify/Cancel form (with background Validation or manual entry)
@@ -1077,13 +1078,18 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
             try
             {
                 // A second request reuses the open window and retargets it to the new order, which
-                // may be null.
-                if (_orderModifyCancelForm != null && !_orderModifyCancelForm.IsDisposed)
+                // may be null. The window lives on its own STA thread, so the calls are marshalled
+                // there with BeginInvoke.
+                var openForm = _orderModifyCancelForm;
+                if (openForm != null && !openForm.IsDisposed)
                 {
-                    if (_orderModifyCancelForm.WindowState == FormWindowState.Minimized) _orderModifyCancelForm.WindowState = FormWindowState.Normal;
-                    _orderModifyCancelForm.UpdateOrderContext(order);
-                    _orderModifyCancelForm.BringToFront();
-                    _orderModifyCancelForm.Activate();
+                    openForm.BeginInvoke(new Action(() =>
+                    {
+                        if (openForm.WindowState == FormWindowState.Minimized) openForm.WindowState = FormWindowState.Normal;
+                        openForm.UpdateOrderContext(order);
+                        openForm.BringToFront();
+                        openForm.Activate();
+                    }));
                     return;
                 }
 

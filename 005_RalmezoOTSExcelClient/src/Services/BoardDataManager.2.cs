@@ -39,9 +39,7 @@ namespace Ralmezo.OTS.Excel.Client.Services
                         return;
                     }
 
-                    // The first 8 characters also form the sheet name, so the status text matches
-                    // the tab the user will see.
-                    app.StatusBar = $"Creating dedicated execution audit sheet for Order: {activeCellValue.Substring(0, 8)}...";
+                    app.StatusBar = $"Creating dedicated execution audit sheet for Order: {activeCellValue}...";
 
                     // =========================================================================
                     // 3. DEDICATED AUDIT SHEET
@@ -49,8 +47,10 @@ namespace Ralmezo.OTS.Excel.Client.Services
                     dynamic workbook = app.ActiveWorkbook;
                     dynamic sheets = workbook.Worksheets;
 
-                    // Name the audit board after the first 8 characters of the OrderId
-                    string newSheetName = $"Audit_{activeCellValue.Substring(0, 8).ToUpperInvariant()}";
+                    // Name the audit board after the OrderId's first 25 hex digits, as many as
+                    // Excel's 31-character sheet names leave room for, so two orders share a board
+                    // only when all 25 digits match.
+                    string newSheetName = $"Audit_{Guid.Parse(activeCellValue).ToString("N").Substring(0, 25).ToUpperInvariant()}";
 
                     // Check if this specific order audit board already exists; if so, switch to it
                     dynamic targetSheet;
@@ -69,8 +69,6 @@ namespace Ralmezo.OTS.Excel.Client.Services
                     {
                         // Board does not exist; add a new sheet right after the current one
                         targetSheet = sheets.Add(After: originalSheet);
-                        // Two orders whose GUIDs share the first 8 characters map to the same
-                        // name, so the second opens the first order's board.
                         targetSheet.Name = newSheetName;
                     }
 
@@ -130,7 +128,7 @@ namespace Ralmezo.OTS.Excel.Client.Services
 
                     targetSheet.Cells[23, 1].Value = "Formula";
                     // The arguments are fixed cells: B22 trigger, B2 OrderId, B6 and B7 venue and
-                    // ticker, B15 status, B21 reason, B24 result; moving any row breaks this call.
+                    // ticker, B15 active flag, B21 reason, B24 result; moving any row breaks this call.
                     targetSheet.Cells[23, 2].Formula2 = "=OTS_DMA_MODIFY_ORDER(B22, B2, B6, B7, B19, B20, B15, B21, B24)";
 
                     targetSheet.Cells[24, 1].Value = "Result";
@@ -152,7 +150,7 @@ namespace Ralmezo.OTS.Excel.Client.Services
 
                     targetSheet.Cells[29, 1].Value = "Formula";
                     // Uses B28 trigger, B27 reason and B30 result, plus the same B2, B6, B7 and
-                    // B15 fields as modify.
+                    // B15 (active flag) fields as modify.
                     targetSheet.Cells[29, 2].Formula2 = "=OTS_DMA_CANCEL_ORDER(B28, B2, B6, B7, B15, B27, B30)";
 
                     targetSheet.Cells[30, 1].Value = "Result";

@@ -322,8 +322,9 @@ public sealed class CacheDataService(
 
     private void UpdateStrategyInstanceCache(List<StrategyInstanceDto> data)
     {
-        // Siempre limpiar al inicio
-        _strategyInstances.Clear();
+        // Siempre limpiar al inicio; the list is replaced, not emptied, so a list handed out
+        // earlier by GetAllStrategyInstances keeps its contents while a caller reads it.
+        _strategyInstances = [];
         _instanceIdCache.Clear();
         _instanceNameCache.Clear();
 

@@ -102,9 +102,9 @@ public sealed class DataDispatcher : IDisposable
 
     private void HandleOrderBatch(OrderBatchDto batch)
     {
-        // The batch is skipped only when both lists are empty. Executions is dereferenced without
-        // a null check, so a null Executions list ends in the catch below.
-        if (batch?.Orders is null || (batch.Orders.Count == 0 && batch.Executions.Count == 0)) return;
+        // The batch is skipped when both lists are empty, a null Executions list counting as
+        // empty. With orders, a null Executions list ends in the catch below.
+        if (batch?.Orders is null || (batch.Orders.Count == 0 && (batch.Executions?.Count ?? 0) == 0)) return;
         try
         {
             foreach (var order in batch.Orders)

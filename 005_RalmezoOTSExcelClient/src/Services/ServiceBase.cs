@@ -55,10 +55,11 @@ public abstract class ServiceBase
 
                 // 2. Obtain a valid token
                 string token = await auth.GetValidTokenAsync().ConfigureAwait(false);
-                // This sets the header on the shared client's defaults, so it affects every
-                // concurrent call made through this HttpClient.
-                OtsHttpClient.DefaultRequestHeaders.Authorization =
-                    new AuthenticationHeaderValue("Bearer", token);
+                // The header sits on the shared client's defaults, which concurrent calls read, so
+                // it is written only when the token has changed.
+                if (OtsHttpClient.DefaultRequestHeaders.Authorization?.Parameter != token)
+                    OtsHttpClient.DefaultRequestHeaders.Authorization =
+                        new AuthenticationHeaderValue("Bearer", token);
             }
 
             try

@@ -688,8 +688,8 @@ public static class OrderFunctions
     }
 
     /// <summary>
-    /// Forces a formula cell typed with =OTS_...(TRUE, ...) literal boolean constant values
-    /// over to FALSE after firing, touching the active workbook's sheet through the Excel application object first.
+    /// Forces a formula cell typed with =OTS_...(TRUE, ...), a literal TRUE trigger, back
+    /// to FALSE after firing, touching the active workbook's sheet through the Excel application object first.
     /// </summary>
     private static void DeactivateLiteralFormulaTrigger(ExcelReference callerCell, string currentResult)
     {
@@ -705,11 +705,10 @@ public static class OrderFunctions
 
             if (!string.IsNullOrWhiteSpace(fullFormula))
             {
-                // Swap literal TRUE arguments for FALSE
-                string updated = fullFormula
-                    .Replace("(TRUE", "(FALSE")
-                    .Replace(",TRUE", ",FALSE")
-                    .Replace(", TRUE", ", FALSE");
+                // Swap the literal TRUE trigger, always the first argument, for FALSE; a later TRUE
+                // argument such as the active flag stays as typed.
+                int trigger = fullFormula.IndexOf("(TRUE", StringComparison.Ordinal);
+                string updated = trigger < 0 ? fullFormula : fullFormula.Remove(trigger, 5).Insert(trigger, "(FALSE");
 
                 // Write the updated formula back to the cell
                 XlCall.Excel(XlCall.xlcFormula, updated, callerCell);
@@ -722,8 +721,8 @@ public static class OrderFunctions
     }
 
     /// <summary>
-    /// Forces a formula cell typed with =OTS_...(TRUE, ...) literal boolean constant values
-    /// over to FALSE after firing.
+    /// Forces a formula cell typed with =OTS_...(TRUE, ...), a literal TRUE trigger, back
+    /// to FALSE after firing.
     /// </summary>
     private static void DeactivateLiteralFormulaTrigger(ExcelReference callerCell)
     {
@@ -734,11 +733,10 @@ public static class OrderFunctions
 
             if (!string.IsNullOrWhiteSpace(fullFormula))
             {
-                // Swap literal TRUE arguments for FALSE
-                string updated = fullFormula
-                    .Replace("(TRUE", "(FALSE")
-                    .Replace(",TRUE", ",FALSE")
-                    .Replace(", TRUE", ", FALSE");
+                // Swap the literal TRUE trigger, always the first argument, for FALSE; a later TRUE
+                // argument such as the active flag stays as typed.
+                int trigger = fullFormula.IndexOf("(TRUE", StringComparison.Ordinal);
+                string updated = trigger < 0 ? fullFormula : fullFormula.Remove(trigger, 5).Insert(trigger, "(FALSE");
 
                 // Write the updated formula back to the cell
                 XlCall.Excel(XlCall.xlcFormula, updated, callerCell);

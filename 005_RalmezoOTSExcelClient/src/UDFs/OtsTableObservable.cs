@@ -39,19 +39,21 @@ public sealed class OtsTableObservable : IExcelObservable, IDisposable
 
     private void PushLatestSnapshot()
     {
-        if (_observer == null) return;
+        // Read once, since Dispose may clear the field while a cache event is running.
+        var observer = _observer;
+        if (observer == null) return;
 
         try
         {
             object[,] toPushMatrix = _matrixDataProvider();
-            _observer.OnNext(toPushMatrix);
+            observer.OnNext(toPushMatrix);
         }
         catch (Exception exception)
         {
             // A failed read is sent to the cell as a text value instead of surfacing the
             // exception, so the subscription stays alive and the next cache change can still push
             // a good snapshot.
-            _observer.OnNext("#MATRIX_ENGINE_ERR: " + exception.Message);
+            observer.OnNext("#MATRIX_ENGINE_ERR: " + exception.Message);
         }
     }
 
@@ -59,7 +61,7 @@ public sealed class OtsTableObservable : IExcelObservable, IDisposable
     {
         // Unhook the cache change notification
         _unbindCacheEvent(PushLatestSnapshot);
-        // Cleared after unbinding so any notification already in flight sees null in
+        // Cleared after unbinding so a notification that starts after this sees null in
         // PushLatestSnapshot and pushes nothing.
         _observer = null;
     }
