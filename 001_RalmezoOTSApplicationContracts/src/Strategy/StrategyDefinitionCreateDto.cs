@@ -34,7 +34,7 @@ public class StrategyDefinitionCreateDto
     /// </summary>
     [Required] public TimeInForce DefaultTimeInForce { get; set; } = TimeInForce.GoodTillCancelled;
     [Required] public TimeSpan DefaultTickInterval { get; set; } = DefaultConsts.DefaultTickInterval;
-    [Required] public TimeSpan DefaultCoalescingWindow { get; set; } = DefaultConsts.DefaultTCoalescingWindow;
+    [Required] public TimeSpan DefaultCoalescingWindow { get; set; } = DefaultConsts.DefaultCoalescingWindow;
     /// <summary>
     /// [Required] on value types only rejects a missing member; a zero still passes.
     /// </summary>

@@ -15,7 +15,7 @@ public static class DefaultConsts
 
     public static readonly TimeSpan DefaultTickInterval = TimeSpan.FromMilliseconds(100);
 
-    public static readonly TimeSpan DefaultTCoalescingWindow = TimeSpan.FromMilliseconds(50);
+    public static readonly TimeSpan DefaultCoalescingWindow = TimeSpan.FromMilliseconds(50);
 
     public static readonly TimeSpan DefaultImmediateExecutionMaxDuration = TimeSpan.FromSeconds(5);
 
