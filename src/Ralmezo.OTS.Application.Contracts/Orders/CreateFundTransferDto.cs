@@ -1,6 +1,7 @@
 using Ralmezo.OTS.Common.Enums.Wallet;
 using System;
 using System.ComponentModel.DataAnnotations;
+using Ralmezo.OTS.Domain.Shared.Constants.Trading;
 
 namespace Ralmezo.OTS.Application.Contracts.Orders;
 
@@ -31,6 +32,6 @@ public class CreateFundTransferDto
     [StringLength(10)]
     public string Currency { get; set; } = string.Empty;
 
-    [StringLength(500)]
+    [StringLength(FundTransferConsts.NotesMaxLength)]
     public string? Notes { get; set; }
 }

@@ -1,14 +1,15 @@
 using System.ComponentModel.DataAnnotations;
+using Ralmezo.OTS.Domain.Shared.Constants.Orders;
 
 namespace Ralmezo.OTS.Application.Contracts.Orders;
 
 public class CreatePortfolioDto
 {
     [Required]
-    [StringLength(100)]
+    [StringLength(PortfolioConsts.NameMaxLength)]
     public string Name { get; set; } = string.Empty;
 
-    [StringLength(500)]
+    [StringLength(PortfolioConsts.DescriptionMaxLength)]
     public string Description { get; set; } = string.Empty;
 
     /// <summary>

@@ -12,7 +12,7 @@ public class OTSPermissionDefinitionProvider : PermissionDefinitionProvider
 {
     public override void Define(IPermissionDefinitionContext context)
     {
-        context.AddGroup("OTS");
+        context.AddGroup(OTSPermissions.GroupName);
     }
 
     /// <summary>

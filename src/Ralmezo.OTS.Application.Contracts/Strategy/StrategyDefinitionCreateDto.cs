@@ -5,6 +5,7 @@ using Ralmezo.OTS.Common.Enums.Strategy;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using Ralmezo.OTS.Domain.Shared.Constants.Strategy;
 
 namespace Ralmezo.OTS.Application.Contracts.Strategy;
 
@@ -13,10 +14,10 @@ namespace Ralmezo.OTS.Application.Contracts.Strategy;
 /// </summary>
 public class StrategyDefinitionCreateDto
 {
-    [Required][MaxLength(100)] public string Name { get; set; } = string.Empty;
-    [MaxLength(1000)] public string Description { get; set; } = string.Empty;
+    [Required][MaxLength(StrategyDefinitionConsts.NameMaxLength)] public string Name { get; set; } = string.Empty;
+    [MaxLength(StrategyDefinitionConsts.DescriptionMaxLength)] public string Description { get; set; } = string.Empty;
     [Required] public StrategyType Type { get; set; }
-    [Required][MaxLength(200)] public string PluginName { get; set; } = string.Empty;
+    [Required][MaxLength(StrategyDefinitionConsts.PluginNameMaxLength)] public string PluginName { get; set; } = string.Empty;
     public StrategyTemplateStatus Status { get; set; }
     /// <summary>
     /// Only 1 to 100 concurrent instances pass validation.

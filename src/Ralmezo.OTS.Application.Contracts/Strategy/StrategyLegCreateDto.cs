@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json;
+using Ralmezo.OTS.Domain.Shared.Constants.Strategy;
 
 namespace Ralmezo.OTS.Application.Contracts.Strategy;
 
@@ -13,14 +14,14 @@ namespace Ralmezo.OTS.Application.Contracts.Strategy;
 /// </summary>
 public class StrategyLegCreateDto
 {
-    [Required][MaxLength(100)] public string Name { get; set; } = string.Empty;
+    [Required][MaxLength(StrategyDefinitionLegConsts.NameMaxLength)] public string Name { get; set; } = string.Empty;
     /// <summary>
     /// SequenceNumber must be 1 to 100, so the default 0 fails validation.
     /// </summary>
     [Range(1, 100, ErrorMessage = "Sequence Number is out of range.")]
     public int SequenceNumber { get; set; }
     [Required] public StrategyRole StrategyRole { get; set; }
-    [Required][MaxLength(50)] public string StrategyGroup { get; set; } = string.Empty;
+    [Required][MaxLength(StrategyDefinitionLegConsts.StrategyGroupMaxLength)] public string StrategyGroup { get; set; } = string.Empty;
     [Required] public Guid SymbolId { get; set; }
     /// <summary>
     /// At least one venue id is needed; an empty list fails MinLength.
@@ -34,7 +35,7 @@ public class StrategyLegCreateDto
     [Range(1, 5, ErrorMessage = "Order Book Max Depth is out of range.")]
     public int? OrderBookMaxDepth { get; set; }
     public bool IsActive { get; set; } = true;
-    [MaxLength(500)] public string? ExecutionCondition { get; set; }
+    [MaxLength(StrategyDefinitionLegConsts.ExecutionConditionMaxLength)] public string? ExecutionCondition { get; set; }
     public Dictionary<string, JsonElement>? Metadata { get; set; }
     
     /// <summary>

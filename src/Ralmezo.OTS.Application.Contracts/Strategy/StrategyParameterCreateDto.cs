@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
 using Ralmezo.OTS.Common.Enums.Strategy;
+using Ralmezo.OTS.Domain.Shared.Constants.Strategy;
 
 namespace Ralmezo.OTS.Application.Contracts.Strategy;
 
@@ -25,17 +26,17 @@ public abstract class StrategyParameterCreateDto
     /// ParameterName must be present and at most 100 characters.
     /// </summary>
     [Required]
-    [MaxLength(100)]
+    [MaxLength(StrategyParameterConsts.ParameterNameMaxLength)]
     public string ParameterName { get; set; } = string.Empty;
     [Required]
-    [MaxLength(150)]
+    [MaxLength(StrategyParameterConsts.DisplayNameMaxLength)]
     public string DisplayName { get; set; } = string.Empty;
     /// <summary>
     /// Set independently of the "dataType" discriminator, so the two can disagree.
     /// </summary>
     public string ParameterType { get; set; } = typeof(string).Name;
     [Required]
-    [MaxLength(500)]
+    [MaxLength(StrategyParameterConsts.DescriptionMaxLength)]
     public string Description { get; set; } = string.Empty;
     /// <summary>
     /// Defaults to Execution; null is allowed.

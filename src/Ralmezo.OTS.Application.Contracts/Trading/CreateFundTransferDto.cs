@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using Ralmezo.OTS.Common.Enums.Wallet;
+using Ralmezo.OTS.Domain.Shared.Constants.Trading;
 
 namespace Ralmezo.OTS.Application.Contracts.Trading;
 
@@ -46,6 +47,6 @@ public class CreateFundTransferDto
     public string Currency { get; set; } = string.Empty;
 
     /// <summary>Gets or sets any supplemental notes for this transfer.</summary>
-    [StringLength(500)]
+    [StringLength(FundTransferConsts.NotesMaxLength)]
     public string? Notes { get; set; }
 }
