@@ -8,5 +8,5 @@ dotnet build Ralmezo.OTS.sln -nologo -v:q -clp:ErrorsOnly
 source stubs/OtsServer/serve.sh
 echo "OTS backend stand-in started (log: ots-server.log)"
 
-host=(mono stubs/ExcelHost/bin/Debug/net48/ExcelHost.exe 005_RalmezoOTSExcelClient/bin/Debug/net48/Ralmezo.OTS.Excel.Client.dll)
+host=(mono stubs/ExcelHost/bin/Debug/net48/ExcelHost.exe src/Ralmezo.OTS.Excel.Client/bin/Debug/net48/Ralmezo.OTS.Excel.Client.dll)
 if [ -n "${DISPLAY:-}" ]; then "${host[@]}"; else xvfb-run -a "${host[@]}"; fi
