@@ -15,12 +15,12 @@ public static class OtsConfiguration
 	private const string DefaultEnv = "Sandbox";
 
 	/// <summary>
-	/// Position of DiagnosticsLogLevel in DiagnonsticLevels, for example DEBUG is 0 and CRITICAL is
+	/// Position of DiagnosticsLogLevel in DiagnosticLevels, for example DEBUG is 0 and CRITICAL is
 	/// 4. Both get a valid index, because the constructor accepts only listed values.
 	/// </summary>
 	public static int DiagnosticLogLevel {
 		get {
-			return Array.IndexOf(DiagnonsticLevels, DiagnosticsLogLevel);
+			return Array.IndexOf(DiagnosticLevels, DiagnosticsLogLevel);
 		}
 	}
 
@@ -63,7 +63,7 @@ public static class OtsConfiguration
 		if(Settings["Ots.DiagnosticsLogLevel"] != null)
 		{
 			var logLevel = Settings["Ots.DiagnosticsLogLevel"].Value;
-			if(Array.Exists(DiagnonsticLevels, l => l == logLevel))
+			if(Array.Exists(DiagnosticLevels, l => l == logLevel))
 			{
 				DiagnosticsLogLevel = logLevel;
 			}
@@ -96,7 +96,7 @@ public static class OtsConfiguration
 
 	public static OtsEnvironment Current { get; private set; } = null!;
 	public static string DiagnosticsLogLevel { get; private set; } = "INFO";
-	public static string[] DiagnonsticLevels { get; } = new[] { "DEBUG", "INFO", "WARN", "ERROR", "CRITICAL" };
+	public static string[] DiagnosticLevels { get; } = new[] { "DEBUG", "INFO", "WARN", "ERROR", "CRITICAL" };
 
 	public static HashSet<StrategyType> AvailableStrategyTypes { get; private set; } =
 		new HashSet<StrategyType>

@@ -15,7 +15,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
             tlpWorkspaceLayout = new TableLayoutPanel();
             gbDefinitionSelector = new GroupBox();
             tlpTopSelectorFields = new TableLayoutPanel();
-            lblcmbDefinitionsTitle = new Label();
+            lblDefinitionsTitle = new Label();
             cmbDefinitions = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, BackColor = Color.White, Font = labelFont, ForeColor = Color.Black, Dock = DockStyle.Fill, Margin = new Padding(0) };
             lblDefTypeTitle = new Label();
             txtDefType = new TextBox { Font = labelFont, BackColor = Color.White, ForeColor = Color.Black, BorderStyle = BorderStyle.FixedSingle, Dock = DockStyle.Fill, Margin = new Padding(4, 0, 4, 0) };
@@ -205,7 +205,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
             tlpTopSelectorFields.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 15F));
             tlpTopSelectorFields.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 35F));
             tlpTopSelectorFields.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 15F));
-            tlpTopSelectorFields.Controls.Add(lblcmbDefinitionsTitle, 0, 0);
+            tlpTopSelectorFields.Controls.Add(lblDefinitionsTitle, 0, 0);
             tlpTopSelectorFields.Controls.Add(lblDefTypeTitle, 1, 0);
             tlpTopSelectorFields.Controls.Add(lblDefModuleTitle, 2, 0);
             tlpTopSelectorFields.Controls.Add(lblDefVersionTitle, 3, 0);
@@ -221,11 +221,11 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
             tlpTopSelectorFields.RowStyles.Add(new RowStyle(SizeType.Absolute, 23F));
             tlpTopSelectorFields.Size = new Size(1072, 42);
 
-            // lblcmbDefinitionsTitle
-            lblcmbDefinitionsTitle.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-            lblcmbDefinitionsTitle.AutoSize = true;
-            lblcmbDefinitionsTitle.Font = titleFont;
-            lblcmbDefinitionsTitle.Text = "Select Strategy Definition:";
+            // lblDefinitionsTitle
+            lblDefinitionsTitle.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+            lblDefinitionsTitle.AutoSize = true;
+            lblDefinitionsTitle.Font = titleFont;
+            lblDefinitionsTitle.Text = "Select Strategy Definition:";
 
             // cmbDefinitions
             cmbDefinitions.Dock = DockStyle.Fill;

@@ -671,14 +671,14 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
         if (snapshot != null && !string.IsNullOrWhiteSpace(snapshot.ActionMessage))
         {
             // When ActionAt is missing, "-" replaces the timestamp.
-            var victoriaTimestamp = snapshot.ActionAt == null
+            var actionTimestamp = snapshot.ActionAt == null
                 ? "-"
                 : snapshot.ActionAt.Value.ToString("ddd dd-MM-yyyy HH:mm:ss.fff");
 
             var actionCode = snapshot.ActionCode ?? "-";
 
             lblStatusMessageValue.Text =
-                $"{actionCode} occurred at {victoriaTimestamp} (UTC){Environment.NewLine}{Environment.NewLine}{snapshot.ActionMessage}";
+                $"{actionCode} occurred at {actionTimestamp} (UTC){Environment.NewLine}{Environment.NewLine}{snapshot.ActionMessage}";
         }
 
         // The form state follows the parsed snapshot status. An unparsable status leaves the form

@@ -73,7 +73,7 @@ public sealed partial class StrategyWorkspaceForm : OtsBaseForm
     private TableLayoutPanel tlpWorkspaceLayout;
     private GroupBox gbDefinitionSelector;
     private TableLayoutPanel tlpTopSelectorFields;
-    private Label lblcmbDefinitionsTitle;
+    private Label lblDefinitionsTitle;
     private ComboBox cmbDefinitions;
     private Label lblDefTypeTitle;
     private TextBox txtDefType;

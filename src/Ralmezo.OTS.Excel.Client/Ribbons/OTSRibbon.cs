@@ -791,8 +791,8 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
         /// </summary>
         public void OnStopAllClick(IRibbonControl control)
         {
-            Guid definitionId = GetSelectedStrategyId();
-            if (definitionId != Guid.Empty)
+            Guid instanceId = GetSelectedStrategyId();
+            if (instanceId != Guid.Empty)
             {
                 if (OtsMessageBox.Show("Confirm immediate stop and flattening?", "HFT Safety", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
                 {
@@ -802,7 +802,7 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
                         // Each command carries a new correlation id and contract version "1.0".
                         var clientTracking = new ContractMetadata("1.0", CorrelationHelper.GetNew(), DateTime.UtcNow);
 
-                        await strategyService.StopAllAsync(new PanicStrategyInstanceCommand(clientTracking, definitionId, $"{AuthService.LoggedUser} stopped all strategy instances."));
+                        await strategyService.StopAllAsync(new PanicStrategyInstanceCommand(clientTracking, instanceId, $"{AuthService.LoggedUser} stopped all strategy instances."));
                     }, "Stop Instance");
                 }
             }
@@ -924,13 +924,13 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
             {
                 // 1. Attempts Contextual Detection (Fast Path), inside the try so that a detection
                 // failure is logged below and the form still opens for manual entry.
-                Guid orderId = GetSelectedOrderIdOptimized();
+                Guid orderId = GetSelectedOrderIdByCell();
 
                 // Guid.Empty skips the lookup, and the form opens with no order for manual entry.
                 if (orderId != Guid.Empty)
                 {
-                    var reqSvc = OtsContainer.GetRequiredService<RealtimeApiService>();
-                    var allOrders = reqSvc.GetAllOrders();
+                    var realtimeApi = OtsContainer.GetRequiredService<RealtimeApiService>();
+                    var allOrders = realtimeApi.GetAllOrders();
                     // Looked up in the client-side order cache. An id that is not cached leaves
                     // selectedOrder null, and the form opens empty.
                     selectedOrder = allOrders.FirstOrDefault(o => o.OrderId == orderId);
@@ -993,8 +993,8 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
                 // truncated by column width will not parse.
                 if (!string.IsNullOrWhiteSpace(contextualIdText) && Guid.TryParse(contextualIdText, out Guid resolvedId))
                 {
-                    var reqSvc = OtsContainer.GetRequiredService<RealtimeApiService>();
-                    resolvedOrder = reqSvc.GetOrder(resolvedId);
+                    var realtimeApi = OtsContainer.GetRequiredService<RealtimeApiService>();
+                    resolvedOrder = realtimeApi.GetOrder(resolvedId);
                 }
             }
             catch (Exception ex)
@@ -1129,7 +1129,7 @@ namespace Ralmezo.OTS.Excel.Client.Ribbons
         /// Identifies the OrderId (Guid) at the active cell or, failing that, within the active row
         /// across the sheet's used columns, reading the row in a single COM call.
         /// </summary>
-        private static Guid GetSelectedOrderIdOptimized()
+        private static Guid GetSelectedOrderIdByCell()
         {
             try
             {

@@ -150,7 +150,7 @@ public sealed class DataDispatcher : IDisposable
                 _realtimeCache.UpdateHedge(batch.Hedge);
 
                 // Map Hedge update to a strategy status entry so it is listed with the strategies
-                var mockDto = new StrategyInstanceStatusDto(
+                var hedgeStatus = new StrategyInstanceStatusDto(
                     batch.RoutingId, 
                     batch.UserId, 
                     batch.TraderId, 
@@ -169,7 +169,7 @@ public sealed class DataDispatcher : IDisposable
                     null
                 );
 
-                _realtimeCache.UpdateStrategyStatus(mockDto);
+                _realtimeCache.UpdateStrategyStatus(hedgeStatus);
                 _realtimeCache.IncrementStrategiesVersion();
             }
         }

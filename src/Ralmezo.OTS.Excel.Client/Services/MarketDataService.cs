@@ -28,7 +28,7 @@ public sealed class MarketDataService : ServiceBase, IDisposable
     /// Maps a subscription ID to the SubscriptionRequestId the backend returned; the unsubscribe
     /// request needs it.
     /// </summary>
-    private readonly ConcurrentDictionary<Guid, Guid> _subscriptionIdconsumerId = new(); 
+    private readonly ConcurrentDictionary<Guid, Guid> _subscriptionRequestIds = new(); 
     private readonly ConcurrentDictionary<string, bool> _pendingRequests = new();
     private readonly DiagnosticManager _diag = OtsContainer.GetRequiredService<DiagnosticManager>();
     private CancellationTokenSource _serviceCts = new();
@@ -57,7 +57,7 @@ public sealed class MarketDataService : ServiceBase, IDisposable
         else
         {
             // Last user gone. Remove mapping.
-            if (!_subscriptionIdconsumerId.TryRemove(subscriptionId, out var requestId)) _diag.Log("WARN", $"Unsubscribing from {key} (ID: {subscriptionId}) - No active references.");
+            if (!_subscriptionRequestIds.TryRemove(subscriptionId, out var requestId)) _diag.Log("WARN", $"Unsubscribing from {key} (ID: {subscriptionId}) - No active references.");
             _subscriptionCounters.TryRemove(key, out _);
             _activeSubscriptions.TryRemove(key, out _);
 
@@ -118,7 +118,7 @@ public sealed class MarketDataService : ServiceBase, IDisposable
                 if (response != null && response.SubscriptionId != Guid.Empty && response.CorrelationId == request.CorrelationId)
                 {
                     _activeSubscriptions.AddOrUpdate(key, response.SubscriptionId, (existingKey, oldValue) => response.SubscriptionId);
-                    _subscriptionIdconsumerId.AddOrUpdate(response.SubscriptionId, response.SubscriptionRequestId, (existingKey, oldValue) => response.SubscriptionRequestId);
+                    _subscriptionRequestIds.AddOrUpdate(response.SubscriptionId, response.SubscriptionRequestId, (existingKey, oldValue) => response.SubscriptionRequestId);
 
                     // Notify local subscribers that data is ready
                     SubscriptionConfirmed?.Invoke(key, response.SubscriptionId);

@@ -35,7 +35,7 @@ public sealed class DiagnosticManager
     {
         try
         {
-            if (Array.IndexOf(OtsConfiguration.DiagnonsticLevels, level) < OtsConfiguration.DiagnosticLogLevel)
+            if (Array.IndexOf(OtsConfiguration.DiagnosticLevels, level) < OtsConfiguration.DiagnosticLogLevel)
             {
                 return;
             }
