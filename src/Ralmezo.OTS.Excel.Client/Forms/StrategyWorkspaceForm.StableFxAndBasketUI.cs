@@ -282,7 +282,7 @@ namespace Ralmezo.OTS.Excel.Client.Forms
         private void BuildBasketUI(List<StrategyParameterOutputDto> parameters, List<StrategyDefinitionLegDto> legs, List<ComboDto> availableVenues)
         {
             // ==========================================
-            // PART 1: ENGINE PARAMETERS TABBED PAGE TAB
+            // Algorithm parameters tab
             // ==========================================
             if (tlpAlgorithmParameters == null)
             {
@@ -335,7 +335,7 @@ namespace Ralmezo.OTS.Excel.Client.Forms
             tlpAlgorithmParameters.ResumeLayout();
 
             // ==========================================
-            // PART 2: INDSTINCT CLEAN LEG PANELS GENERATION
+            // One tab per leg
             // ==========================================
             BuildBasketLegsUI(parameters, legs, availableVenues);
         }

@@ -25,11 +25,11 @@ public sealed class ConnectorsObservable : OtsBaseTableObservable
 
     protected override object[,] CompileMatrixPayload()
     {
-        var view = _cache.GetAllConnectors();
+        var snapshots = _cache.GetAllConnectors();
         const int cols = 9;
         var feedbackHeaders = new[] { "VenueName", "InstanceName", "IsOperational", "Service", "MarketData", "OrderMgmt", "Wallet", "CacheMgr", "LastHeartbeat" };
 
-        if (view.Count == 0)
+        if (snapshots.Count == 0)
         {
             // With no connectors, the table keeps a header row and one blank row, so the spill is
             // always at least 2 rows by 9 columns.
@@ -42,7 +42,6 @@ public sealed class ConnectorsObservable : OtsBaseTableObservable
             return empty;
         }
 
-        var snapshots = view;
         // The extra row holds the headers. For example, 3 connectors give a 4 by 9 matrix.
         int rows = snapshots.Count + 1;
         var telemetry = new object[rows, cols];

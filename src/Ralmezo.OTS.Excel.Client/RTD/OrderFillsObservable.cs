@@ -27,15 +27,14 @@ public sealed class OrderFillsObservable : OtsBaseTableObservable
 
     protected override object[,] CompileMatrixPayload()
     {
-        var view = _cache.GetExecutions(_orderId);
-        if (view.Count == 0)
+        var snapshots = _cache.GetExecutions(_orderId);
+        if (snapshots.Count == 0)
         {
             // This placeholder row carries the current UTC time, so its text changes on every
             // recompute with no fills. Unlike the connectors table it has no header row.
             return new object[,] { { "NO_FILLS_YET", 0.0, 0.0, DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff") } };
         }
 
-        var snapshots = view;
         // One row per fill with no header row. For example, 5 fills give a 5 by 4 matrix.
         var telemetry = new object[snapshots.Count, 4];
 

@@ -46,8 +46,7 @@ public abstract class OtsBaseTableObservable : IExcelObservable, IDisposable
 
         try
         {
-            var payloadArray = CompileMatrixPayload();
-            observer.OnNext(payloadArray);
+            observer.OnNext(CompileMatrixPayload());
         }
         catch (Exception ex)
         {

@@ -182,14 +182,12 @@ namespace Ralmezo.OTS.Excel.Client.Services
                     ApplyVerticalAuditTheme(targetSheet, fieldKeys.Length);
 
                     // Force optimal 20.0 character width for data keys
-                    dynamic optimizedCore = targetSheet.Columns["A"];
                     // Widths are set after the theme so these values take precedence over any
                     // widths it applies.
-                    optimizedCore.ColumnWidth = 20;
+                    targetSheet.Columns["A"].ColumnWidth = 20;
 
                     // Force optimal 40.0 character width for the live values
-                    dynamic optimizedValues = targetSheet.Columns["B"];
-                    optimizedValues.ColumnWidth = 40;
+                    targetSheet.Columns["B"].ColumnWidth = 40;
 
                     // Standard 15.0 width for the fills columns
                     targetSheet.Columns["D"].ColumnWidth = 15;

@@ -25,7 +25,7 @@ namespace Ralmezo.OTS.Excel.Client.Services
 
                     excelApp.StatusBar = $"Deploying {headerTitle} Telemetry Board...";
 
-                    // --- Step 1: Define Master Command Cycle Controls ---
+                    // --- Spill formula ---
                     activeCell.Formula2 = formula;
                     // Calculating first makes the spill extent available before the board is sized
                     // from it.
@@ -38,7 +38,7 @@ namespace Ralmezo.OTS.Excel.Client.Services
                     int spillRows = (spillRange != null) ? Convert.ToInt32(spillRange.Rows.Count) : 50;
                     int lastRow = baseRow + spillRows - 1;
 
-                    // --- Step 2: Insert Minimalist Branded Enterprise Header Bar Overlay ---
+                    // --- Banner row above the spilled headers ---
                     dynamic headerRange = activeSheet.Range[activeSheet.Cells[baseRow, baseCol], activeSheet.Cells[baseRow, baseCol + totalColumns - 1]];
                     // Shifting the top row down pushes the formula cell to baseRow + 1, so the
                     // spill's own first row (its column headers) lands on the header row and its
@@ -53,7 +53,7 @@ namespace Ralmezo.OTS.Excel.Client.Services
                     dynamic bannerRange = activeSheet.Range[activeSheet.Cells[baseRow, baseCol], activeSheet.Cells[baseRow, baseCol + totalColumns - 1]];
                     bannerRange.Merge();
 
-                    // --- Step 3: Normalize the spilled data body below the column headers ---
+                    // --- Data body below the column headers ---
                     string firstColLetter = GetColumnLetter(baseCol);
                     string lastColLetter = GetColumnLetter(baseCol + totalColumns - 1);
                     int dataStartRow = baseRow + 2;

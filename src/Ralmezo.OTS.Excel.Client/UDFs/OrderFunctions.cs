@@ -119,7 +119,7 @@ public static class OrderFunctions
                 int? venueAccountId = account is double acc ? (int?)acc : null;
                 // Excel stores dates as OLE automation serials. For example, 45000.5 is noon on
                 // that day.
-                DateTime? resolvedExpirationDate = expDateDouble > 0 ? DateTime.FromOADate(expDateDouble) : (DateTime?)null;
+                DateTime? resolvedExpirationDate = expDateDouble > 0 ? DateTime.FromOADate(expDateDouble) : null;
 
                 var orderHandler = OtsContainer.GetRequiredService<Ralmezo.OTS.Excel.Client.DMA.OrderHandler>();
 

@@ -45,8 +45,7 @@ public sealed class OtsTableObservable : IExcelObservable, IDisposable
 
         try
         {
-            object[,] toPushMatrix = _matrixDataProvider();
-            observer.OnNext(toPushMatrix);
+            observer.OnNext(_matrixDataProvider());
         }
         catch (Exception exception)
         {
