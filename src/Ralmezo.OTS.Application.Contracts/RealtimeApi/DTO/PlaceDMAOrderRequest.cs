@@ -34,5 +34,5 @@ public sealed record PlaceDMAOrderRequest(
     public DateTime Timestamp { get; private init; } = DateTime.UtcNow;
     
     // Set by the mapor of front-end to be able to calculate RMS checks
-    public decimal? ReferencialPrice { get; set; } = null!;
+    public decimal? ReferencialPrice { get; set; }
 }
